@@ -1,0 +1,19 @@
+using CyneRex.ProfileHelpers;
+
+namespace CyneRex.ProfileHelpers.Enums
+{
+    public enum Resolutions
+    {
+        FullHd,
+        HdReady,
+        SXGA,
+        WVGA,
+        IPad,
+        Iphone,
+        Tablet,
+        Android,
+        QVGA,
+        WXGA
+    }
+
+}

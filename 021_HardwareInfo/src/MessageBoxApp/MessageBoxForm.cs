@@ -1,0 +1,695 @@
+using System;
+using System.Drawing;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Drawing.Drawing2D;
+using System.Runtime.CompilerServices;
+
+namespace MessageBoxApp
+{
+	internal partial class MessageBoxForm : Form
+	{
+		private System.ComponentModel.Container components;
+		private GradientPanel panel1;
+		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label label2;
+
+		#region Конструктор
+
+		/// <summary>
+		/// PrepareRuntime and InitializeInstance run before InitializeComponent, so anything they
+		/// set up is ready before the child controls are created.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public MessageBoxForm()
+		{
+			EnableVisualStyles();
+			InitializeInstance(this);
+			InitializeComponent();
+		}
+
+		/// <summary>
+		/// Runs once, before the first instance or static member is used, so the resource resolver
+		/// is registered before any designer string is loaded.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static MessageBoxForm()
+		{
+			InitializeRuntime();
+		}
+		#endregion
+
+		#region Диспоузер
+
+		/// <summary>
+		/// Only on an explicit Dispose are the designer components released; on the finaliser path
+		/// just the base cleanup runs.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				if (components != null)
+				{
+					DisposeContainer(components);
+				}
+			}
+			base.Dispose(disposing);
+		}
+		#endregion
+
+		#region Закрытие окна при клике на кнопку
+
+		/// <summary>
+		/// For a modal form, Close only hides it and leaves disposal to the caller; for a modeless
+		/// form, Close also disposes it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void button1_Click(object sender, EventArgs e)
+		{
+			Close();
+		}
+		#endregion
+
+		#region Дополнительные методы
+
+		//Код, сгенерированный дизайнером
+
+		#region Дизайн формы
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InitializeComponent()
+		{
+			panel1 = new GradientPanel();
+			label2 = new System.Windows.Forms.Label();
+			label1 = new System.Windows.Forms.Label();
+			button1 = new System.Windows.Forms.Button();
+			panel1.SuspendLayout();
+			SuspendLayout();
+			panel1.BeginColor = Color.White;
+			panel1.Controls.Add(label2);
+			panel1.Controls.Add(label1);
+			panel1.Controls.Add(button1);
+			panel1.UseAlternateGradient = false;
+			panel1.UseForwardDiagonal = true;
+			panel1.Dock = System.Windows.Forms.DockStyle.Fill;
+			panel1.EndColor = Color.FromArgb(157, 211, 252);
+			panel1.DrawForeBrush = true;
+			panel1.FillBackground = true;
+			panel1.Location = new Point(0, 0);
+			panel1.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14042);
+			panel1.UseBellShape = false;
+			panel1.Size = new Size(282, 154);
+			panel1.TabIndex = 0;
+			label2.Anchor = ((System.Windows.Forms.AnchorStyles)(((AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right));
+			label2.BackColor = System.Drawing.Color.Transparent;
+			label2.Location = new System.Drawing.Point(8, 32);
+			label2.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14058);
+			label2.Size = new System.Drawing.Size(268, 88);
+			label2.TabIndex = 2;
+			label2.Text = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14074);
+			label1.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			label1.BackColor = System.Drawing.Color.Transparent;
+			label1.Font = new System.Drawing.Font(Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14240), 8.25f, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+			label1.Location = new System.Drawing.Point(0, 8);
+			label1.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14284);
+			label1.Size = new Size(280, 16);
+			label1.TabIndex = 1;
+			label1.Text = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14300);
+			label1.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+			button1.Anchor = ((System.Windows.Forms.AnchorStyles)((AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | AnchorStyles.Right));
+			button1.BackColor = SystemColors.Control;
+			button1.Location = new Point(200, 127);
+			button1.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14346);
+			button1.Size = new Size(75, 20);
+			button1.TabIndex = 0;
+			button1.Text = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14364);
+			button1.UseVisualStyleBackColor = false;
+			button1.Click += new EventHandler(button1_Click);
+			AutoScaleBaseSize = new Size(5, 13);
+			ClientSize = new Size(282, 154);
+			Controls.Add(panel1);
+			FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
+			Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14372);
+			ShowIcon = false;
+			StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+			TopMost = true;
+			panel1.ResumeLayout(false);
+			ResumeLayout(false);
+		}
+		#endregion
+
+		#endregion
+
+		#region Поля, свойства методы формы (Текста внутри Window, Caption, Text) 
+
+		/// <summary>
+		/// Snag_Caption and MessageBoxCaption both read and write label1, so the heading set
+		/// through one is visible through the other.
+		/// </summary>
+		public string Snag_Caption // Текст Caption
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return (string)GetControlText(label1);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				SetControlText(label1, value);
+			}
+		}
+
+		public string MessageBoxCaption // Текст Caption
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return (string)GetControlText(label1);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				SetControlText(label1, value);
+			}
+		}
+
+		/// <summary>
+		/// Snag_Text and MessageBoxText are two names for the same label2 text, the message body
+		/// under the heading.
+		/// </summary>
+		public string Snag_Text // Текст формы
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return (string)GetControlText(label2);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				SetControlText(label2, value);
+			}
+		}
+
+		public string MessageBoxText // Текст формы
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return label2.Text;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				label2.Text = value;
+			}
+		}
+
+		/// <summary>
+		/// Gradient_Begin and MessageBoxGradientBegin share panel1.BeginColor; Gradient_End and
+		/// MessageBoxGradientEnd share EndColor.
+		/// </summary>
+		public System.Drawing.Color Gradient_Begin // Цвет градиента
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return GetPanelBeginColor(panel1);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				panel1.BeginColor = value;
+			}
+		}
+
+		public System.Drawing.Color MessageBoxGradientBegin // Цвет градиента
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return GetPanelBeginColor(panel1);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				SetPanelBeginColor(panel1, value);
+			}
+		}
+
+		public System.Drawing.Color MessageBoxGradientEnd // Цвет градиента 2
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return GetPanelEndColor(panel1);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				panel1.EndColor = value;
+			}
+		}
+
+		public System.Drawing.Color Gradient_End // Цвет градиента 2
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return panel1.EndColor;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				SetPanelEndColor(panel1, value);
+			}
+		}
+		#endregion
+		internal static object GetControlText(object e)
+		{
+			return ((Control)e).Text;
+		}
+		/// <summary>
+		/// A null value is accepted, but a non-string value throws InvalidCastException.
+		/// </summary>
+		internal static void SetControlText(object e, object o)
+		{
+			((Control)e).Text = (string)o;
+		}
+		internal static Color GetPanelBeginColor(object e)
+		{
+			return ((GradientPanel)e).BeginColor;
+		}
+		internal static void SetPanelBeginColor(object e, Color o)
+		{
+			((GradientPanel)e).BeginColor = o;
+		}
+		internal static Color GetPanelEndColor(object e)
+		{
+			return ((GradientPanel)e).EndColor;
+		}
+		internal static void SetPanelEndColor(object e, Color o)
+		{
+			((GradientPanel)e).EndColor = o;
+		}
+		internal static void EnableVisualStyles()
+		{
+			App.Bootstrap.AppBootstrap.PrepareRuntime();
+		}
+		internal static void DisposeContainer(object e)
+		{
+			((IDisposable)e).Dispose();
+		}
+		internal static void SuspendPanelLayout(object e)
+		{
+			((Control)e).SuspendLayout();
+		}
+		internal static void SuspendFormLayout(object e)
+		{
+			((Control)e).SuspendLayout();
+		}
+		internal static Color GetWhiteColor()
+		{
+			return System.Drawing.Color.White;
+		}
+		internal static object GetControls(object e)
+		{
+			return ((Control)e).Controls;
+		}
+		internal static void AddControl(object e, object o)
+		{
+			((Control.ControlCollection)e).Add((Control)o);
+		}
+		internal static void SetPanelUseForwardDiagonal(object e, bool o)
+		{
+			((GradientPanel)e).UseForwardDiagonal = o;
+		}
+		internal static void SetDock(object e, DockStyle o)
+		{
+			((Control)e).Dock = o;
+		}
+		internal static Color ColorFromRgb(int e, int o, int s)
+		{
+			return Color.FromArgb(e, o, s);
+		}
+		internal static void SetPanelDrawForeBrush(object e, bool o)
+		{
+			((GradientPanel)e).DrawForeBrush = o;
+		}
+		internal static void SetPanelFillBackground(object e, bool o)
+		{
+			((GradientPanel)e).FillBackground = o;
+		}
+		internal static void SetLocation(object e, Point o)
+		{
+			((Control)e).Location = o;
+		}
+		internal static void SetControlName(object e, object o)
+		{
+			((Control)e).Name = (string)o;
+		}
+		internal static void SetSize(object e, Size o)
+		{
+			((Control)e).Size = o;
+		}
+		internal static void SetTabIndex(object e, int o)
+		{
+			((Control)e).TabIndex = o;
+		}
+		internal static void SetBackColor(object e, Color o)
+		{
+			((Control)e).BackColor = o;
+		}
+		internal static object GetResourceString(int e)
+		{
+			return Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(e);
+		}
+		internal static void SetAnchor(object e, AnchorStyles o)
+		{
+			((Control)e).Anchor = o;
+		}
+		internal static void SetFont(object e, object o)
+		{
+			((Control)e).Font = (Font)o;
+		}
+		internal static Color GetDefaultControlColor()
+		{
+			return System.Drawing.SystemColors.Control;
+		}
+		internal static void SetUseVisualStyleBackColor(object e, bool o)
+		{
+			((ButtonBase)e).UseVisualStyleBackColor = o;
+		}
+		internal static void AddClickHandler(object e, object o)
+		{
+			((Control)e).Click += (EventHandler)o;
+		}
+		internal static void SetAutoScaleBaseSize(object e, Size o)
+		{
+			((Form)e).AutoScaleBaseSize = o;
+		}
+		internal static void SetClientSize(object e, Size o)
+		{
+			((Form)e).ClientSize = o;
+		}
+		internal static void SetFormBorderStyle(object e, FormBorderStyle o)
+		{
+			((Form)e).FormBorderStyle = o;
+		}
+		internal static void SetFormName(object e, object o)
+		{
+			((Control)e).Name = (string)o;
+		}
+		internal static void SetShowIcon(object e, bool o)
+		{
+			((Form)e).ShowIcon = o;
+		}
+		internal static void SetStartPosition(object e, FormStartPosition o)
+		{
+			((Form)e).StartPosition = o;
+		}
+		internal static void ResumeControlLayout(object e, bool o)
+		{
+			((Control)e).ResumeLayout(o);
+		}
+		internal static void InitializeRuntime()
+		{
+			EmbeddedResources.ResourceResolver.Register();
+		}
+		internal partial class GradientPanel : Panel
+		{
+			#region Цвета и режимы отрисовки
+
+			private System.Drawing.Color beginColor;
+			private System.Drawing.Color endColor;
+			private bool drawForeBrush;
+			private bool fillBackground;
+			private bool useAlternateGradient;
+			private bool useForwardDiagonal;
+			private bool useBellShape;
+
+			/// <summary>
+			/// Every colour and mode setter calls Invalidate so a change shows on the next paint
+			/// without the caller refreshing the panel.
+			/// </summary>
+			public System.Drawing.Color BeginColor
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return beginColor;
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+					beginColor = value;
+					InvalidateControl(this);
+				}
+			}
+
+			/// <summary>
+			/// The bell shape with focus 0.7 in OnPaint puts the peak of EndColor at 70 percent of
+			/// the way across and fades back toward BeginColor at both edges.
+			/// </summary>
+			public bool UseBellShape
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return useBellShape;
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+					useBellShape = value;
+					Invalidate();
+				}
+			}
+
+			public bool DrawForeBrush
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return drawForeBrush;
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+					drawForeBrush = value;
+					InvalidateControl(this);
+				}
+			}
+
+			public bool UseAlternateGradient
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return useAlternateGradient;
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+					useAlternateGradient = value;
+					InvalidateControl(this);
+				}
+			}
+
+			public bool UseForwardDiagonal
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return useForwardDiagonal;
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+					useForwardDiagonal = value;
+					InvalidateControl(this);
+				}
+			}
+
+			public bool FillBackground
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return fillBackground;
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+					fillBackground = value;
+					InvalidateControl(this);
+				}
+			}
+
+			public System.Drawing.Color EndColor
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return endColor;
+				}
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set
+				{
+					endColor = value;
+					InvalidateControl(this);
+				}
+			}
+			#endregion
+
+			#region Конструктор
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public GradientPanel()
+			{
+				App.Bootstrap.AppBootstrap.PrepareRuntime();
+				InitializePanelInstance(this);
+				// ResizeRedraw repaints the whole panel on every resize; without it only the newly
+				// exposed strip would be painted and the gradient would come out misaligned.
+				SetControlStyle(this, ControlStyles.ResizeRedraw, true);
+				// DoubleBuffer together with AllPaintingInWmPaint and UserPaint makes OnPaint do
+				// all drawing into an off-screen buffer, which avoids background erase flicker
+				// under the labels.
+				SetControlStyle(this, ControlStyles.DoubleBuffer, true);
+				SetControlStyle(this, ControlStyles.AllPaintingInWmPaint, true);
+				SetControlStyle(this, ControlStyles.UserPaint, true);
+				SetControlStyle(this, ControlStyles.ContainerControl, true);
+				// These defaults give an ActiveCaption-to-Control gradient; the form's designer
+				// code overrides both colours with white and a light blue.
+				beginColor = GetActiveCaptionColor();
+				endColor = System.Drawing.SystemColors.Control;
+				drawForeBrush = true;
+				fillBackground = true;
+				useAlternateGradient = false;
+				useBellShape = false;
+				useForwardDiagonal = true;
+			}
+			#endregion
+			#region Отрисовка 
+
+			/// <summary>
+			/// The gradient always spans the whole panel. DrawForeBrush picks horizontal (true) or
+			/// vertical (false). FillBackground false swaps the two colours. UseAlternateGradient,
+			/// when set, overrides both with a diagonal.
+			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			protected override void OnPaint(PaintEventArgs e)
+			{
+				// Определяем как будет выполняться градиент
+				LinearGradientMode theMode;
+				Color theBeginColor = beginColor;
+				Color theEndColor = endColor;
+				Rectangle theRect;
+				LinearGradientBrush theBrush;
+
+				if (drawForeBrush)
+					theMode = LinearGradientMode.Horizontal;
+				else
+					theMode = LinearGradientMode.Vertical;
+
+				// With FillBackground off, the fill runs from EndColor to BeginColor, so the two
+				// colours trade sides without changing direction.
+				if (!fillBackground)
+				{
+					theBeginColor = endColor;
+					theEndColor = beginColor;
+				}
+
+				// This check comes after the DrawForeBrush choice, so the diagonal wins whenever
+				// UseAlternateGradient is true and DrawForeBrush then has no effect on direction.
+				if (useAlternateGradient)
+				{
+					if (useForwardDiagonal)
+						theMode = LinearGradientMode.ForwardDiagonal;
+					else
+						theMode = LinearGradientMode.BackwardDiagonal;
+				}
+
+				// Определяем окно отрисовки
+
+				if (GetControlWidth(this) <= 0 || GetControlHeight(this) <= 0)
+					return;
+
+				// The rectangle starts at 0,0 and uses the full control size. The zero-size return
+				// above must stay before it, because LinearGradientBrush throws for a rectangle
+				// with zero width or height, as when the panel is minimised or collapsed.
+				theRect = new Rectangle(0, 0, GetControlWidth(this), GetControlHeight(this));
+
+				// Настраиваем область градиента и цвета
+
+				theBrush = new LinearGradientBrush(theRect, theBeginColor, theEndColor, theMode);
+
+
+				// Применяем эффект
+
+				if (useBellShape)
+					theBrush.SetSigmaBellShape((float)0.7);
+
+				// Закрашиваем
+
+				FillGraphicsRectangle(GetGraphics(e), theBrush, theRect);
+
+				System.Drawing.Brush B = new SolidBrush(this.ForeColor);
+			}
+			#endregion
+
+			internal static void InitializeStaticRuntime()
+			{
+				EmbeddedResources.ResourceResolver.Register();
+			}
+			internal static void InvalidateControl(object e)
+			{
+				((Control)e).Invalidate();
+			}
+			internal static void SetControlStyle(object e, ControlStyles o, bool s)
+			{
+				((GradientPanel)e).SetStyle(o, s);
+			}
+			internal static System.Drawing.Color GetActiveCaptionColor()
+			{
+				return System.Drawing.SystemColors.ActiveCaption;
+			}
+			internal static int GetControlWidth(object e)
+			{
+				return ((Control)e).Width;
+			}
+			internal static int GetControlHeight(object e)
+			{
+				return ((Control)e).Height;
+			}
+			internal static object GetGraphics(object e)
+			{
+				return ((PaintEventArgs)e).Graphics;
+			}
+			internal static void FillGraphicsRectangle(object e, object o, Rectangle s)
+			{
+				((Graphics)e).FillRectangle((Brush)o, s);
+			}
+			internal static void ApplySigmaBellShape(object e, float o)
+			{
+				((LinearGradientBrush)e).SetSigmaBellShape(o);
+			}
+			#region Статический конструктор
+			/// <summary>
+			/// Registers the resolver the first time GradientPanel is touched, which can come
+			/// before MessageBoxForm's own static constructor when the panel is used on its own.
+			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			static GradientPanel()
+			{
+				InitializeStaticRuntime();
+			}
+			#endregion
+		}
+
+	}
+}
