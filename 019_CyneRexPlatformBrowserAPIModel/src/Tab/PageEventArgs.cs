@@ -1,4 +1,3 @@
-using CyneRex.Platform.API.Default;
 using System;
 using System.Runtime.Serialization;
 
