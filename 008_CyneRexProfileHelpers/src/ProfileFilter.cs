@@ -1,5 +1,5 @@
 using System;
-using CyneRex.Json;
+using Newtonsoft.Json;
 using System.Xml.Serialization;
 
 namespace CyneRex.ProfileHelpers

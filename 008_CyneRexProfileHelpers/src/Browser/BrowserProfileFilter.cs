@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CyneRex.ProfileHelpers.Browser.Enums;
-using CyneRex.Json;
-using CyneRex.Json.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace CyneRex.ProfileHelpers.Browser
 {
