@@ -1,0 +1,10 @@
+namespace InstInterface
+{
+    /// <summary>
+    /// One product's installation, as the actions see it.
+    /// </summary>
+    public interface IProductInstallInstruction
+    {
+        ProductDescription ProductDescription { get; }
+    }
+}
