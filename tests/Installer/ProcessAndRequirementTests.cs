@@ -120,6 +120,7 @@ namespace Program.Tests.Installer
                     Assert.False(running.IsAvailable);
                     Assert.Contains(Path.GetFileName(program).ToUpperInvariant(), running.WarningText);
                     process.Kill();
+                    process.WaitForExit();
                 }
                 var absent = new RunningProcessRequirement { ProcessName = "no-such-process" };
                 absent.Define();
