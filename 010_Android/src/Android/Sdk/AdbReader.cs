@@ -12,6 +12,11 @@ namespace Android.Sdk
 
         public event EventHandler<string> MessageReceived;
 
+        public AdbReader(TcpClient client)
+        {
+            this.client = client;
+        }
+
 
         public async Task SendCommandAsync(string command)
         {

@@ -21,6 +21,15 @@ namespace Android.Sdk.Utils
         public AutoResetEvent Event { get; private set; }
 
         /// <summary>
+        /// Ответ на сообщение с данным идентификатором, ещё не полученный
+        /// </summary>
+        public AdbAnswer(int id)
+        {
+            Id = id;
+            Event = new AutoResetEvent(false);
+        }
+
+        /// <summary>
         /// Вернуть ответ на действие
         /// </summary>
         /// <param name="value">значение на вернуть</param>

@@ -4,7 +4,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using NortaRia.Interface;
-using NortaRia.Model;
 
 namespace Android.Sdk.Utils
 {
@@ -20,7 +19,7 @@ namespace Android.Sdk.Utils
         private readonly ConcurrentDictionary<string, ConcurrentDictionary<int, AdbAnswer>> Answers = new();
         private readonly ConcurrentDictionary<string, Thread> Threads = new();
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public T Request<T>(IDevice dev, AdbMessage msg) => (T)msg.Action.Invoke();
+        public T Request<T>(IDevice dev, AdbMessage msg) => (T)GetAnswer(dev, SendMsg(dev, msg));
 
         /// <summary>
         /// Постановка команды на очередь. Возвращает присвоенный Id для данной команды

@@ -1,0 +1,283 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Android;
+using Android.Sdk;
+using Android.Sdk.Emulators.Memu;
+using Android.Sdk.Utils;
+using Android.Utils;
+using CyneRex.ProductsIntegration.Abstracts;
+using CyneRex.ProductsIntegration.Commands;
+using CyneRex.ProjectMaker.Debug;
+using CyneRex.TaskCore.Common.Enums;
+using Microsoft.Win32;
+using NortaRia.Interface;
+using Program.Tests.Installer;
+using Xunit;
+
+namespace Program.Tests.Android
+{
+    public class IniFileTests
+    {
+        [Fact]
+        public void WritesAndReadsBackGlobalsAndSections()
+        {
+            using (var temp = new TempFolder())
+            {
+                var ini = new IniFile();
+                ini.SetValue("top", "1");
+                ini.AddKey("main");
+                ini.SetValue("main", "name", "value");
+                ini.Save(temp.File("a.ini"));
+
+                var read = new IniFile(temp.File("a.ini"));
+                Assert.Equal("1", read.GetValue("top"));
+                Assert.Equal("value", read.GetValue("main", "name"));
+                Assert.True(read.KeyExists("main"));
+                Assert.True(read.ValueExists("main", "name"));
+                Assert.False(read.ValueExists("other"));
+            }
+        }
+
+        [Fact]
+        public void ParsesCommentsIndentsAndRepeatedSections()
+        {
+            using (var temp = new TempFolder())
+            {
+                var ini = new IniFile(temp.File("b.ini", "g = 0 ; note\n; comment\n  [ s ] ; c\n a = 1\n[t]\nb=2\n[s]\na = 3\nc = 4\n"));
+                Assert.Equal("0", ini.GetValue("g"));
+                Assert.Equal("3", ini.GetValue("s", "a"));
+                Assert.Equal("4", ini.GetValue("s", "c"));
+                Assert.Equal("2", ini.GetValue("t", "b"));
+            }
+        }
+
+        [Fact]
+        public void MissingKeysValuesAndBadLinesThrow()
+        {
+            using (var temp = new TempFolder())
+            {
+                var ini = new IniFile();
+                ini.AddKey("s");
+                Assert.Equal("KeyDoesntExistException", Assert.ThrowsAny<Exception>(() => ini.GetValue("x", "v")).GetType().Name);
+                Assert.Equal("ValueDoesntExistException", Assert.ThrowsAny<Exception>(() => ini.GetValue("s", "v")).GetType().Name);
+                Assert.Equal("ValueDoesntExistException", Assert.ThrowsAny<Exception>(() => ini.GetValue("v")).GetType().Name);
+                Assert.Equal("KeyDoesntExistException", Assert.ThrowsAny<Exception>(() => ini.SetValue("x", "v", "1")).GetType().Name);
+                Assert.Equal("KeyDoesntExistException", Assert.ThrowsAny<Exception>(() => ini.ValueExists("x", "v")).GetType().Name);
+                var lines = new[] { "no equals sign", "[open", "[s] trailing" };
+                for (var i = 0; i < lines.Length; i++)
+                {
+                    var path = temp.File("bad" + i + ".ini", lines[i]);
+                    Assert.Equal("InvalidInputException", Assert.ThrowsAny<Exception>(() => new IniFile(path)).GetType().Name);
+                }
+            }
+        }
+    }
+
+    public class SettingsTests
+    {
+        [Fact]
+        public void AvdPathsLieUnderTheStartupFolder()
+        {
+            var settings = AvdSettings.Instance;
+            Assert.Equal(Application.StartupPath + @"\tools\android-avd\", settings.AvdDirectory);
+            Assert.Equal(Application.StartupPath + @"\system-images\", settings.ImgDirectory);
+            Assert.Equal("zenvalor_android", settings.DefaultAvdName);
+            Assert.False(settings.AvdFilesExistByArchitecture());
+        }
+
+        [Fact]
+        public void GenymotionPathComesFromTheUninstallEntryOrTheFallback()
+        {
+            const string entry = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\GenymotionTest";
+            Assert.Equal(@"C:\KOK", GenymotionSettings.Instance.InstallationPath);
+            using (var key = Registry.CurrentUser.CreateSubKey(entry))
+            {
+                key.SetValue("Publisher", "Genymobile");
+                key.SetValue("InstallLocation", @"D:\Genymotion");
+            }
+            try
+            {
+                Assert.Equal(@"D:\Genymotion", GenymotionSettings.Instance.InstallationPath);
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(entry);
+            }
+        }
+
+        [Fact]
+        public void SetDefaultRedirectsOutputWithoutTheShell()
+        {
+            var start = new ProcessStartInfo();
+            start.SetDefault();
+            Assert.Equal((false, true, true, true, false, ProcessWindowStyle.Hidden), (start.UseShellExecute, start.RedirectStandardOutput, start.RedirectStandardError, start.CreateNoWindow, start.RedirectStandardInput, start.WindowStyle));
+        }
+    }
+
+    public class DeviceQueueTests
+    {
+        private class Device : IDevice
+        {
+            public string AddressPort { get; set; }
+        }
+
+        [Fact]
+        public void RequestsRunOnTheDevicesOwnThreadInOrder()
+        {
+            var queue = new DeviceAdbThread();
+            var device = new Device { AddressPort = "127.0.0.1:5555" };
+            var caller = Thread.CurrentThread.ManagedThreadId;
+            int worker = caller;
+            var name = queue.Request<string>(device, new AdbMessage(() => { worker = Thread.CurrentThread.ManagedThreadId; return "ok"; }, "first"));
+            Assert.Equal("ok", name);
+            Assert.NotEqual(caller, worker);
+            Assert.Equal(42, queue.Request<int>(device, new AdbMessage(() => 42)));
+        }
+
+        [Fact]
+        public void AThrowingCommandAnswersWithItsExceptionAndANullDeviceWithNull()
+        {
+            var queue = new DeviceAdbThread();
+            var error = queue.Request<Exception>(new Device { AddressPort = "dev:1" }, new AdbMessage(() => throw new InvalidOperationException("adb")));
+            Assert.IsType<InvalidOperationException>(error);
+            Assert.Null(queue.Request<object>(null, new AdbMessage(() => "never")));
+        }
+
+        [Fact]
+        public void AnswerCarriesItsIdAndSignalsWhenSet()
+        {
+            var answer = new AdbAnswer(7);
+            Assert.False(answer.Event.WaitOne(0));
+            answer.SetResult("r");
+            Assert.True(answer.Event.WaitOne(0));
+            Assert.Equal((7, "r"), (answer.Id, answer.Result));
+            Assert.Equal(-1, new AdbMessage(() => null).Id);
+        }
+    }
+
+    public class EmulatorConsoleTests
+    {
+        private static (EmulatorConsole Console, Task<string> Received) Serve(params string[] reply)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var received = Task.Run(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                using (var stream = client.GetStream())
+                {
+                    var writer = new StreamWriter(stream) { NewLine = "\n", AutoFlush = true };
+                    var reader = new StreamReader(stream);
+                    writer.WriteLine("Android Console: type 'help' for a list of commands");
+                    writer.WriteLine("> ");
+                    var command = reader.ReadLine();
+                    foreach (var line in reply)
+                    {
+                        writer.WriteLine(line);
+                    }
+                    listener.Stop();
+                    return command;
+                }
+            });
+            return (new EmulatorConsole { Port = ((IPEndPoint)listener.LocalEndpoint).Port }, received);
+        }
+
+        [Fact]
+        public void SendsACommandAndReadsTheReplyUpToThePrompt()
+        {
+            var (console, received) = Serve("zenvalor_android", "", "> ");
+            Assert.Equal("zenvalor_android", console.GetAvdName());
+            Assert.Equal("avd name", received.Result);
+        }
+
+        [Fact]
+        public void AnErrorReplyThrowsAndKillReportsOnlySuccess()
+        {
+            var (console, _) = Serve("KO: unknown command");
+            Assert.Contains("KO: unknown command", Assert.Throws<Exception>(() => console.SendCommand("bad")).Message);
+
+            var (killed, received) = Serve("> ");
+            killed.Kill();
+            Assert.True(killed.IsKilled);
+            Assert.Equal("kill", received.Result);
+
+            var (failing, _) = Serve("KO: no");
+            failing.Kill();
+            Assert.False(failing.IsKilled);
+        }
+
+        [Fact]
+        public void GeoSendsLongitudeThenLatitudeWithADot()
+        {
+            var (console, received) = Serve("> ");
+            console.Geo(30.123456f, 59.5f);
+            Assert.Equal("geo fix 30.12346 59.5", received.Result);
+        }
+    }
+
+    public class IntegrationContractTests
+    {
+        [Fact]
+        public void CommandsGoToJsonWithTheirTypeTags()
+        {
+            var id = new IntegrationProfileId { ProfileId = "p1", WorkspaceId = "w" };
+            var start = JsonDocument.Parse(JsonSerializer.Serialize(new StartBrowserCommand(id, new StartBrowserOptions { DesktopName = "d" }, new StartBrowserMetadata { SupportedBrowserVersion = "120" }))).RootElement;
+            Assert.Equal("StartBrowserCommand", start.GetProperty("$type").GetString());
+            Assert.Equal("p1", start.GetProperty("ProfileId").GetProperty("ProfileId").GetString());
+            Assert.Equal("d", start.GetProperty("Options").GetProperty("DesktopName").GetString());
+
+            Assert.Equal("StopBrowserCommand", JsonDocument.Parse(JsonSerializer.Serialize(new StopBrowserCommand(id))).RootElement.GetProperty("$type").GetString());
+            var page = JsonDocument.Parse(JsonSerializer.Serialize(new GetProfileInfosCommand(10, null))).RootElement;
+            Assert.Equal("CyneRex.ProductsIntegration.GetProfileInfosCommand", page.GetProperty("$type").GetString());
+            Assert.Equal(10, page.GetProperty("SkipCount").GetInt32());
+            Assert.Equal(JsonValueKind.Null, page.GetProperty("MaxResultCount").ValueKind);
+        }
+
+        [Fact]
+        public void ResponsesComeBackFromJson()
+        {
+            var options = SerializationOptions.GetSerializerOptions();
+            var profiles = JsonSerializer.Deserialize<GetProfileInfosResponse>("{\"profiles\":[{\"id\":\"1\",\"name\":\"Main\"},{\"id\":\"2\"}],\"totalCount\":5}", options);
+            Assert.Equal(5, profiles.TotalCount);
+            Assert.Equal(new[] { "Main (1 )", "2" }, Array.ConvertAll(profiles.Profiles, p => p.ToString()));
+            var started = JsonSerializer.Deserialize<StartBrowserResponse>("{\"processId\":12,\"connectionString\":null}", options);
+            Assert.Equal((12, null), (started.ProcessId, started.ConnectionString));
+            Assert.Equal("", new ProfileInfo().ToString());
+        }
+
+        [Fact]
+        public void ProfileIdsMatchWithAnEmptyWorkspaceInAnyFormAndRoundTrip()
+        {
+            var plain = new IntegrationProfileId { ProfileId = "p" };
+            Assert.True(plain == new IntegrationProfileId { ProfileId = "p", WorkspaceId = Guid.Empty.ToString() });
+            Assert.True(plain == new IntegrationProfileId { ProfileId = "p", WorkspaceId = " " });
+            Assert.True(plain != new IntegrationProfileId { ProfileId = "P" });
+            Assert.True(new IntegrationProfileId { ProfileId = "p", WorkspaceId = "a" } != new IntegrationProfileId { ProfileId = "p", WorkspaceId = "A" });
+            Assert.False(plain == null);
+            var withWorkspace = new IntegrationProfileId { ProfileId = "p", WorkspaceId = "w" };
+            Assert.Equal(withWorkspace, IntegrationProfileId.FromJson(withWorkspace.ToJson()));
+            Assert.Null(IntegrationProfileId.FromJson("  "));
+        }
+    }
+
+    public class SimpleProjectTests
+    {
+        [Fact]
+        public void CloneSharesTheFileAndTypeAndLoadingFromAStringIsNotSupported()
+        {
+            var project = new SimpleProject { ProjectFileLocation = new FileInfo("a.xmlz") };
+            Assert.Equal(ProjectType.Undefined, project.ProjectType);
+            var clone = (SimpleProject)project.Clone();
+            Assert.NotSame(project, clone);
+            Assert.Same(project.ProjectFileLocation, clone.ProjectFileLocation);
+            Assert.Throws<NotSupportedException>(() => project.LoadFromString("<project/>"));
+        }
+    }
+}
