@@ -280,4 +280,30 @@ namespace Program.Tests.Android
             Assert.Throws<NotSupportedException>(() => project.LoadFromString("<project/>"));
         }
     }
+
+    public class HierarchyResultTests
+    {
+        [Theory]
+        [InlineData("Result: Parcel(1)", true)]
+        [InlineData("Result: Parcel(0)", false)]
+        [InlineData("Result: Parcel(1a)", false)]
+        [InlineData("nothing", false)]
+        [InlineData(null, false)]
+        public void ParcelOneReadsAsTrue(string output, bool value)
+        {
+            Assert.Equal(value, new global::Android.Sdk.Hierarchy.BooleanResult(output).Value);
+        }
+
+        [Fact]
+        public void PropertiesAreEqualByNameAndValueAndProgressIsClamped()
+        {
+            var a = new global::Android.Sdk.Hierarchy.Property { Name = "text", Value = "OK" };
+            Assert.Equal(a, new global::Android.Sdk.Hierarchy.Property { Name = "text", Value = "OK" });
+            Assert.Equal(a.GetHashCode(), new global::Android.Sdk.Hierarchy.Property { Name = "text", Value = "OK" }.GetHashCode());
+            Assert.NotEqual(a, new global::Android.Sdk.Hierarchy.Property { Name = "text", Value = "ok" });
+            Assert.Equal("text:OK", a.ToString());
+            Assert.Equal(0, new global::Android.EventArgs.ProgressEventArgs(-5).Percent);
+            Assert.Equal(100, new global::Android.EventArgs.ProgressEventArgs(150).Percent);
+        }
+    }
 }

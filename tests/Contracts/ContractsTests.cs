@@ -45,6 +45,16 @@ namespace Program.Tests.Contracts
         }
 
         [Fact]
+        public void CookieSnapshotCopiesEveryFieldAndNullStaysNull()
+        {
+            var source = new CookieInfo { Host = "h", Path = "/", Name = "n", Value = "v", Expiry = new DateTime(2030, 1, 2), IsDomain = true, IsSecure = true, IsHttpOnly = true, IsSession = true, NormalizedHost = "nh", SameSite = "Lax", Priority = "High" };
+            var copy = CookieInfo.From(source);
+            Assert.NotSame(source, copy);
+            Assert.Equal(Newtonsoft.Json.JsonConvert.SerializeObject(source), Newtonsoft.Json.JsonConvert.SerializeObject(copy));
+            Assert.Null(CookieInfo.From(null));
+        }
+
+        [Fact]
         public void OptionalIsSetByAnyValueOnlyDefaultIsUnset()
         {
             Optional<string> unset = default;

@@ -24,6 +24,14 @@ namespace Program.Tests.Forms
                 Assert.Contains(labels, l => l.Text == "Body");
                 Assert.Equal(Color.Red, panel.BeginColor);
                 Assert.Equal(Color.Blue, panel.EndColor);
+                using (var bitmap = new Bitmap(panel.Width, panel.Height))
+                {
+                    panel.DrawToBitmap(bitmap, new Rectangle(0, 0, panel.Width, panel.Height));
+                    var left = bitmap.GetPixel(1, panel.Height / 2);
+                    var right = bitmap.GetPixel(panel.Width - 2, panel.Height / 2);
+                    Assert.True(left.R > 200 && left.B < 60, left.ToString());
+                    Assert.True(right.B > 200 && right.R < 60, right.ToString());
+                }
                 panel.Controls.OfType<Button>().Single().PerformClick();
                 Assert.False(form.Visible);
                 Assert.True(form.IsDisposed);
