@@ -1,8 +1,11 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using CyneRex.InterfacesLibrary.CodeCreator;
+using CyneRex.InterfacesLibrary.Enums.Table;
+using CyneRex.InterfacesLibrary.ProjectModel.Enums;
 using CyneRex.InterfacesLibrary.ProxyTrafficInfo;
 using CyneRex.Platform.GRPC;
 using CyneRex.ProfileHelpers;
@@ -65,6 +68,29 @@ namespace Program.Tests.Contracts
             Assert.Null(setToNull.Value);
             Assert.True(set.IsSet);
             Assert.Equal(5, set.Value);
+        }
+
+        [Fact]
+        public void ProfileAndTableContractsCrossTheWireWithTheirEnums()
+        {
+            var profile = DataContractRoundTrip(new ProfileInfo { Name = "n", Sex = ProfileSex.NotSpecified, Age = 30 });
+            Assert.Equal(("n", ProfileSex.NotSpecified, 30), (profile.Name, profile.Sex, profile.Age));
+            var changes = DataContractRoundTrip(new ProfileChanges { Sex = ProfileSex.NotSpecified, Age = 31 });
+            Assert.True(changes.Sex.IsSet);
+            Assert.Equal(ProfileSex.NotSpecified, changes.Sex.Value);
+            Assert.Equal(31, changes.Age.Value);
+            Assert.False(changes.Name.IsSet);
+            var table = DataContractRoundTrip(new TableInfo { Name = "t", RowCount = 2, RowSeparatorType = SeparatorType.None, ColSeparatorType = SeparatorType.None, CsvSeparator = ";" });
+            Assert.Equal(("t", 2, SeparatorType.None, SeparatorType.None, ";"), (table.Name, table.RowCount, table.RowSeparatorType, table.ColSeparatorType, table.CsvSeparator));
+        }
+
+        private static T DataContractRoundTrip<T>(T value)
+        {
+            var serializer = new DataContractSerializer(typeof(T));
+            var stream = new MemoryStream();
+            serializer.WriteObject(stream, value);
+            stream.Position = 0;
+            return (T)serializer.ReadObject(stream);
         }
     }
 
