@@ -93,6 +93,42 @@ namespace Program.Tests.Android
         }
 
         [Fact]
+        public void AvdFilesExistWhenTheImageAndPackageFilesOfTheArchitectureAreThere()
+        {
+            var settings = AvdSettings.Instance;
+            var files = new[] { @"android-x86\system.img", @"android-x86\package.xml", @"android-arm\system.img", @"android-arm\package.xml" };
+            Func<int, string> path = i => settings.ImgDirectory + files[i];
+            try
+            {
+                for (var i = 0; i < 2; i++)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(path(i)));
+                    File.WriteAllText(path(i), "");
+                }
+                Assert.True(settings.AvdFilesExist);
+                Assert.True(settings.AvdFilesExistByArchitecture());
+                File.Delete(path(1));
+                Assert.False(settings.AvdFilesExist);
+                Assert.False(settings.AvdFilesExistByArchitecture("x86"));
+                for (var i = 2; i < 4; i++)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(path(i)));
+                    File.WriteAllText(path(i), "");
+                }
+                Assert.True(settings.AvdFilesExistByArchitecture("arm"));
+                Assert.False(settings.AvdFilesExistByArchitecture("x86"));
+                Assert.False(settings.AvdFilesExist);
+            }
+            finally
+            {
+                for (var i = 0; i < files.Length; i++)
+                {
+                    File.Delete(path(i));
+                }
+            }
+        }
+
+        [Fact]
         public void GenymotionPathComesFromTheUninstallEntryOrTheFallback()
         {
             const string entry = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\GenymotionTest";

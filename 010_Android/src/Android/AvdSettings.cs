@@ -31,8 +31,8 @@ namespace Android
             get
             {
                 var imgPath = ImgDirectory;
-                var file = imgPath + @"android-x86\system.img";
-                var package = imgPath + @"android-x86\package.xml";
+                var file = imgPath + @"android-x86";
+                var package = imgPath + @"android-x86";
 
                 return File.Exists(file + @"\system.img")
                     && File.Exists(file + @"\system.img")
@@ -51,7 +51,7 @@ namespace Android
         /// </summary>
         public bool AvdFilesExistByArchitecture(string value = @"x86")
         {
-            var pathToAvdHome = string.Format(@"{0}android-{1}\package.xml", ImgDirectory, value);
+            var pathToAvdHome = string.Format(@"{0}android-{1}", ImgDirectory, value);
 
             return File.Exists(pathToAvdHome + @"\system.img")
                 && File.Exists(pathToAvdHome + @"\system.img")
