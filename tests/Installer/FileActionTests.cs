@@ -39,19 +39,21 @@ namespace Program.Tests.Installer
             using (var temp = new TempFolder())
             {
                 var source = temp.File(@"app\a.txt", "original");
+                var config = temp.File(@"app\cfg.ini", "settings");
                 var backup = new BackupFilesAction
                 {
                     Processor = new RecordingProcessor(),
                     BackupDirectory = temp.File("bak"),
-                    SourcePathList = new List<FileSystemInfo> { new FileInfo(source), new DirectoryInfo(temp.File("app")), new DirectoryInfo(temp.File("gone")) },
+                    SourcePathList = new List<FileSystemInfo> { new FileInfo(source), new DirectoryInfo(temp.File("app")), new DirectoryInfo(temp.File("gone")), new FileInfo(config) },
                 };
                 Assert.True(backup.Do());
-                Assert.Equal(2, backup.BackupPathList.Count);
+                Assert.Equal(3, backup.BackupPathList.Count);
                 Assert.Equal("original", File.ReadAllText(backup.BackupPathList[0].FullName));
 
-                File.Delete(source);
+                File.WriteAllText(source, "installed");
+                File.WriteAllText(config, "installed");
                 backup.Undo();
-                Assert.Equal("original", File.ReadAllText(source));
+                Assert.Equal(("original", "settings"), (File.ReadAllText(source), File.ReadAllText(config)));
                 Assert.False(File.Exists(backup.BackupPathList[0].FullName));
             }
         }

@@ -160,9 +160,13 @@ namespace Program.Tests.Installer
             HostResources.Init(new Dictionary<string, byte[]>());
             var requirement = new DotNetFrameworkRequirement { VersionDotNet = "v4.7.2 and later", ResourceName = "ndp.exe" };
             Assert.Empty(requirement.GetAllDotNetVersions());
+            var usersFile = Path.Combine(Path.GetTempPath(), "users-file.txt");
+            File.WriteAllText(usersFile, "kept");
             requirement.Define();
             Assert.False(requirement.IsAvailable);
             Assert.NotNull(requirement.WarningText);
+            Assert.Equal("kept", File.ReadAllText(usersFile));
+            File.Delete(usersFile);
         }
 
         [Fact]

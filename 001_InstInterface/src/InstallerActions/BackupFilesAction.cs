@@ -162,8 +162,9 @@ namespace InstInterface.InstallerActions
                         {
                             Directory.CreateDirectory(srcDir);
                         }
-                        // File.Move throws if the source file still exists, for example when the
-                        // installer recreated it. That aborts the remaining restores.
+                        // Do copied the file, so the original (or the installer's new file) still
+                        // stands there; it is removed first, as File.Move does not overwrite.
+                        File.Delete(fs.SourcePath.FullName);
                         File.Move(fs.BackupPath.FullName, fs.SourcePath.FullName);
                     }
                 }

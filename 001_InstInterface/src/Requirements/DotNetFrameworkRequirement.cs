@@ -214,9 +214,8 @@ namespace InstInterface.Requirements
                 Logger.Write("Requirement " + Name + " NOT INSTALL! Requirement variable NoAddSoftware = true");
                 return;
             }
-            // This is the user's temp folder itself. The finally block deletes it recursively,
-            // together with anything else stored in it.
-            string tempPath = String.Format(@"{0}", Path.GetTempPath());
+            // A folder of its own under the temp path. The finally block deletes it recursively.
+            string tempPath = String.Format(@"{0}\_tempdotnetrequirement", Path.GetTempPath());
             if (Directory.Exists(@tempPath) == false)
             {
                 Directory.CreateDirectory(tempPath);
