@@ -98,23 +98,23 @@ namespace Program.Tests.Android
             var settings = AvdSettings.Instance;
             var files = new[] { @"android-x86\system.img", @"android-x86\package.xml", @"android-arm\system.img", @"android-arm\package.xml" };
             Func<int, string> path = i => settings.ImgDirectory + files[i];
-            try
+            Action<int, int> create = (from, to) =>
             {
-                for (var i = 0; i < 2; i++)
+                for (var i = from; i < to; i++)
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(path(i)));
                     File.WriteAllText(path(i), "");
                 }
+            };
+            try
+            {
+                create(0, 2);
                 Assert.True(settings.AvdFilesExist);
                 Assert.True(settings.AvdFilesExistByArchitecture());
                 File.Delete(path(1));
                 Assert.False(settings.AvdFilesExist);
                 Assert.False(settings.AvdFilesExistByArchitecture("x86"));
-                for (var i = 2; i < 4; i++)
-                {
-                    Directory.CreateDirectory(Path.GetDirectoryName(path(i)));
-                    File.WriteAllText(path(i), "");
-                }
+                create(2, 4);
                 Assert.True(settings.AvdFilesExistByArchitecture("arm"));
                 Assert.False(settings.AvdFilesExistByArchitecture("x86"));
                 Assert.False(settings.AvdFilesExist);
