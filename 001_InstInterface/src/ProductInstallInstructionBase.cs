@@ -193,7 +193,8 @@ namespace InstInterface
         public Image Base64ToImage(string base64String)
         {
             byte[] byteBuffer = Convert.FromBase64String(base64String);
-            using (MemoryStream memoryStream = new MemoryStream(byteBuffer, 0, byteBuffer.Length))
+            // The stream stays open: the image reads from it for as long as it lives.
+            MemoryStream memoryStream = new MemoryStream(byteBuffer, 0, byteBuffer.Length);
             {
                 // The stream wraps byteBuffer, so this write copies the bytes onto themselves and
                 // leaves the position at the end. Image.FromStream reads from the stream as given.
@@ -326,15 +327,15 @@ namespace InstInterface
                 try
                 {
                     //start stop PostActions after 60 sec
-                    System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(this.PostActions));
-                    // PostActions runs on a separate thread so it can be aborted if it hangs.
+                    System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(() => { try { this.PostActions(); } catch (Exception ex) { Logger.Write(string.Empty, ex); } }));
+                    // PostActions runs on a separate thread so it can be aborted if it hangs; its
+                    // errors are logged there, as an exception would end the installer.
                     thread.Start();
 
                     int count = 0;
-                    // Polls once a second and aborts after about 61 seconds. The loop also exits
-                    // if the thread enters a wait or sleep state, because it checks only for
-                    // Running.
-                    while (thread.ThreadState == System.Threading.ThreadState.Running)
+                    // Polls once a second and aborts after about 61 seconds, whether the thread
+                    // runs, sleeps or waits.
+                    while (thread.IsAlive)
                     {
 
                         System.Threading.Thread.Sleep(1000);

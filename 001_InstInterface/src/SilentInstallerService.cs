@@ -289,7 +289,7 @@ namespace InstInterface
 
             var path = new string[] { @"Software", "Elrivik", exProduct.Locale, exProduct.Name, exProduct.Version };
 
-            return Registry.CurrentUser.OpenSubKey(string.Join(@"\", path)).GetValue("sale_id").ToString() == SaleID;
+            return Registry.CurrentUser.OpenSubKey(string.Join(@"\", path))?.GetValue("sale_id")?.ToString() == SaleID;
         }
         
         /// <summary>

@@ -70,6 +70,11 @@ namespace Program.Tests.Installer
                 copy.Undo();
                 Assert.False(File.Exists(copy.CopyFilePath));
 
+                var overwrite = new CopyFileAction { Processor = processor, FilePath = copy.FilePath, CopyFilePath = temp.File("old.txt", "old") };
+                Assert.True(overwrite.Do());
+                overwrite.Undo();
+                Assert.Equal("old", File.ReadAllText(overwrite.CopyFilePath));
+
                 Assert.False(new CopyFileAction { Processor = processor, FilePath = temp.File("none.txt"), CopyFilePath = temp.File("c.txt") }.Do());
                 Assert.Single(processor.Errors);
             }
@@ -82,6 +87,7 @@ namespace Program.Tests.Installer
             {
                 var sourceDir = temp.File("src");
                 temp.File(@"src\sub\a.txt", "a");
+                temp.File(@"src\sub\deep\c.txt", "c");
                 temp.File(@"src\b.txt", "b");
                 var missing = new FileInfo(@"sub\missing.txt");
                 var copy = new CopyFilesAction
@@ -89,12 +95,13 @@ namespace Program.Tests.Installer
                     Processor = new RecordingProcessor(),
                     SourceDir = sourceDir,
                     TargetDir = temp.File("dst"),
-                    RelativePathList = new List<FileSystemInfo> { new DirectoryInfo("sub"), new FileInfo(@"sub\a.txt"), missing },
+                    RelativePathList = new List<FileSystemInfo> { new DirectoryInfo("sub"), new DirectoryInfo(@"sub\deep"), new FileInfo(@"sub\a.txt"), new FileInfo(@"sub\deep\c.txt"), missing },
                     RelativeMissList = new List<FileSystemInfo> { missing },
                     WithRenameList = new List<CopyFilesAction.FileWithRename> { new CopyFilesAction.FileWithRename { FileInfo = new FileInfo("b.txt"), NewName = "renamed.txt" } },
                 };
                 Assert.True(copy.Do());
                 Assert.Equal("a", File.ReadAllText(temp.File(@"dst\sub\a.txt")));
+                Assert.Equal("c", File.ReadAllText(temp.File(@"dst\sub\deep\c.txt")));
                 Assert.Equal("b", File.ReadAllText(temp.File(@"dst\renamed.txt")));
                 Assert.False(File.Exists(temp.File(@"dst\sub\missing.txt")));
 
@@ -177,7 +184,10 @@ namespace Program.Tests.Installer
                 File.WriteAllBytes(archive, Zip(("dir/", null), ("dir/a.txt", "a"), ("b.txt", "b")));
                 var processor = new RecordingProcessor();
                 var extract = new ExtractFilesAction { Processor = processor, ArchivePath = archive, TargetDir = temp.File("out") };
-                Assert.True(extract.Do());
+                using (new FileStream(archive, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    Assert.True(extract.Do());
+                }
                 Assert.Equal("a", File.ReadAllText(temp.File(@"out\dir\a.txt")));
                 Assert.Equal("b", File.ReadAllText(temp.File(@"out\b.txt")));
                 Assert.Equal(4, extract.PathList.Count);
@@ -223,8 +233,11 @@ namespace Program.Tests.Installer
                 var archive = temp.File("a.zip");
                 File.WriteAllBytes(archive, Zip(("a.txt", "new"), ("b.txt", "b")));
                 var existing = temp.File(@"out\a.txt", "old");
-                Assert.True(new ExtractFilesAction { ArchivePath = archive, TargetDir = temp.File("out"), Overwrite = false }.Do());
+                var keeping = new ExtractFilesAction { Processor = new RecordingProcessor(), ArchivePath = archive, TargetDir = temp.File("out"), Overwrite = false };
+                Assert.True(keeping.Do());
                 Assert.Equal("old", File.ReadAllText(existing));
+                keeping.Undo();
+                Assert.Equal(("old", false), (File.ReadAllText(existing), File.Exists(temp.File(@"out\b.txt"))));
 
                 var aborted = new ExtractFilesAction { Processor = new RecordingProcessor { IsAbortedByUser = true }, ArchivePath = archive, TargetDir = temp.File("aborted") };
                 Assert.False(aborted.Do());
@@ -242,6 +255,10 @@ namespace Program.Tests.Installer
                 Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(save.SavePath));
                 save.Undo();
                 Assert.False(File.Exists(save.SavePath));
+                var overwrite = new SaveFileAction { SavePath = temp.File("old.bin", "old"), FileContent = new byte[] { 1 } };
+                Assert.True(overwrite.Do());
+                overwrite.Undo();
+                Assert.Equal("old", File.ReadAllText(overwrite.SavePath));
 
                 HostResources.Init(new Dictionary<string, byte[]> { ["r.bin"] = new byte[] { 7 } });
                 var fromResource = new SaveFileFromResourceAction { ResourceName = "r.bin", FilePath = temp.File("r.bin") };

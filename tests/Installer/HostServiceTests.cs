@@ -100,6 +100,7 @@ namespace Program.Tests.Installer
             Assert.True(SilentInstallerService.CheckSaleID(product));
             SilentInstallerService.SaleID = ValidSaleId;
             Assert.True(SilentInstallerService.CheckSaleID(product));
+            Assert.False(SilentInstallerService.CheckSaleID(Product("8.0")));
 
             SilentInstallerService.SilentInstallationType = SilentInstallationType.UpdateOldest;
             var other = Product("1.0");

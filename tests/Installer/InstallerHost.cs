@@ -36,6 +36,7 @@ namespace Program.Tests.Installer
         public List<InstallerAction> Uninstall = new List<InstallerAction>();
         public List<InstallerAction> Update = new List<InstallerAction>();
         public string AppDataPath = string.Empty;
+        public Action Post = () => { };
 
         public override ProductDescription ProductDescription => Description;
         public override string ProductAppDataPath => AppDataPath;
@@ -47,6 +48,7 @@ namespace Program.Tests.Installer
         protected override List<ProductShortcut> GetShortcuts() => new List<ProductShortcut>();
         public override RunAfterProcessDesc GetRunAfterProcess() => null;
         public List<InstallerAction> Actions => actions;
+        public override void PostActions() => Post();
     }
 
     /// <summary>A fresh folder under the temp path, removed afterwards.</summary>
@@ -111,8 +113,8 @@ namespace Program.Tests.Installer
             ResourcesProvider.Init(Assembly.LoadFrom(System.IO.Path.Combine(Folder, name + ".dll")));
         }
 
-        /// <summary>A managed program that exits with the given code.</summary>
-        public static byte[] ExitProgram(int code)
+        /// <summary>A managed program that writes the given number of characters and exits with the given code.</summary>
+        public static byte[] ExitProgram(int code, int output = 0)
         {
             Directory.CreateDirectory(Folder);
             var name = "Exit" + Guid.NewGuid().ToString("N");
@@ -120,6 +122,13 @@ namespace Program.Tests.Installer
             var type = assembly.DefineDynamicModule(name, name + ".exe").DefineType("P", TypeAttributes.Public);
             var main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(int), Type.EmptyTypes);
             var il = main.GetILGenerator();
+            if (output > 0)
+            {
+                il.Emit(OpCodes.Ldc_I4, (int)'x');
+                il.Emit(OpCodes.Ldc_I4, output);
+                il.Emit(OpCodes.Newobj, typeof(string).GetConstructor(new[] { typeof(char), typeof(int) }));
+                il.Emit(OpCodes.Call, typeof(Console).GetMethod("Write", new[] { typeof(string) }));
+            }
             il.Emit(OpCodes.Ldc_I4, code);
             il.Emit(OpCodes.Ret);
             type.CreateType();

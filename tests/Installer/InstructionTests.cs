@@ -37,6 +37,16 @@ namespace Program.Tests.Installer
             Assert.Equal(100, instruction.Actions[1].EndPercent);
             Assert.Same(processor, instruction.Actions[1].Processor);
             Assert.Same(instruction, instruction.Actions[1].Product);
+
+            var postDone = false;
+            processor = new RecordingProcessor();
+            instruction = new TestInstruction { Status = ProductInstructionStatusEnum.Install, InstructionProcessor = processor, Post = () => { System.Threading.Thread.Sleep(1500); postDone = true; } };
+            instruction.DoActions();
+            Assert.True(postDone);
+            processor = new RecordingProcessor();
+            instruction = new TestInstruction { Status = ProductInstructionStatusEnum.Install, InstructionProcessor = processor, Post = () => throw new InvalidOperationException("post") };
+            instruction.DoActions();
+            Assert.Equal(true, processor.Done);
         }
 
         [Fact]

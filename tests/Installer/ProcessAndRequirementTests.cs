@@ -44,13 +44,18 @@ namespace Program.Tests.Installer
         {
             using (var temp = new TempFolder())
             {
-                var program = temp.File("sleep");
+                var program = Path.Combine(Directory.CreateDirectory(temp.File("App")).FullName, "sleep");
+                var sibling = Path.Combine(Directory.CreateDirectory(temp.File("App2")).FullName, "sleep");
                 File.Copy("/bin/sleep", program);
+                File.Copy("/bin/sleep", sibling);
                 using (var process = Process.Start(program, "60"))
+                using (var other = Process.Start(sibling, "60"))
                 {
                     System.Threading.Thread.Sleep(300);
-                    Assert.True(new KillProcessesAction { Processor = new RecordingProcessor(), WorkingDirectory = temp.Path }.Do());
+                    Assert.True(new KillProcessesAction { Processor = new RecordingProcessor(), WorkingDirectory = temp.File("app") }.Do());
                     Assert.True(process.WaitForExit(5000));
+                    Assert.False(other.HasExited);
+                    other.Kill();
                 }
             }
         }
@@ -67,6 +72,25 @@ namespace Program.Tests.Installer
             Assert.False(new InstallProgramAction { Processor = processor, ResourceName = "unknown.exe" }.Do());
             Assert.Equal(2, processor.Errors.Count);
             Assert.False(Directory.Exists(Path.Combine(Path.GetTempPath(), "InstallProgram")));
+        }
+
+        [Fact]
+        public void PrecompilesTheExtractedModulesEvenWhenNgenWritesMuchOutput()
+        {
+            using (var temp = new TempFolder())
+            {
+                var modules = new MemoryStream();
+                using (var zip = new System.IO.Compression.ZipArchive(modules, System.IO.Compression.ZipArchiveMode.Create, true))
+                {
+                    zip.CreateEntry("Zapros.dll").Open().Dispose();
+                }
+                HostResources.Init(new Dictionary<string, byte[]> { ["ngen.rar"] = HostResources.ExitProgram(1, 200000), ["zapros.rar"] = modules.ToArray() });
+                var install = new InstallDllAction { Processor = new RecordingProcessor(), TempNgenDir = temp.File("ngen") };
+                var run = System.Threading.Tasks.Task.Run(() => install.Do());
+                Assert.True(run.Wait(60000));
+                Assert.True(run.Result);
+                Assert.False(Directory.Exists(temp.File("ngen")));
+            }
         }
 
         [Fact]
@@ -102,7 +126,7 @@ namespace Program.Tests.Installer
             var requirement = new MinOSVersionRequirement { Version = MinOSVersionRequirement.OSNamesEnum.WindowsXP, ServicePack = 2 };
             requirement.Define();
             Assert.Equal("Minimal OS version 'Windows XP SP2'", requirement.Name);
-            Assert.Equal(Environment.OSVersion.Version >= new Version(5, 1, 2600, 2), requirement.IsAvailable);
+            Assert.Equal(Environment.OSVersion.Version >= new Version(5, 1, 2600, 2 << 16), requirement.IsAvailable);
         }
 
         [Fact]
@@ -184,6 +208,46 @@ namespace Program.Tests.Installer
             var skipped = new RedistributableRequirement { NoAddSoftware = true };
             skipped.Define();
             Assert.True(skipped.IsAvailable);
+
+            var archive = new MemoryStream();
+            using (var zip = new System.IO.Compression.ZipArchive(archive, System.IO.Compression.ZipArchiveMode.Create, true))
+            using (var entry = zip.CreateEntry("tools/redist.exe").Open())
+            {
+                var program = HostResources.ExitProgram(5);
+                entry.Write(program, 0, program.Length);
+            }
+            HostResources.Init(new Dictionary<string, byte[]> { ["redist.zip"] = archive.ToArray() });
+            var fromArchive = new RedistributableRequirement { ResourceName = @"redist.zip\redist.exe", SuccessCodes = new List<int> { 5 } };
+            RedistributableRequirement.ResourcesFromArchive = true;
+            try
+            {
+                fromArchive.Define();
+            }
+            finally
+            {
+                RedistributableRequirement.ResourcesFromArchive = false;
+            }
+            Assert.True(fromArchive.IsAvailable);
+        }
+
+        [Fact]
+        public void DotNetVersionsAreFoundWhenTheV4KeyHoldsOnlyItsSubkeys()
+        {
+            const string ndp = @"SOFTWARE\Microsoft\NET Framework Setup\NDP";
+            using (var full = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(ndp + @"\v4\Full"))
+            {
+                full.SetValue("Install", 1);
+                full.SetValue("Version", "4.5.1");
+            }
+            try
+            {
+                Assert.Contains(@"v4\Full", new DotNetFrameworkRequirement().GetAllDotNetVersions());
+                Assert.Contains("4.5-Full", new CheckOrInstallDotNetFrameworkAction().GetAllDotNetVersions());
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(ndp);
+            }
         }
     }
 }

@@ -76,7 +76,7 @@ namespace InstInterface.InstallerActions
                     rkey = installedVersions.OpenSubKey("v4");
                     if (rkey != null)
                     {
-                        if ((int)rkey.GetValue("Install") == 1)
+                        if ((int)rkey.GetValue("Install", 0) == 1)
                         {
                             versions.Add("4.0");
                         }

@@ -8,6 +8,7 @@ namespace InstInterface.InstallerActions {
   public class CopyFileAction : InstallerAction {
     private string filePath;
     private string copyFilePath;
+    private byte[] replacedContent;
 
     /// <summary>
     /// Конструктор
@@ -38,7 +39,8 @@ namespace InstInterface.InstallerActions {
     public override bool Do() {
       try {
         Processor.ReportProgress(String.Format("копирование файла"), StartPercent, true);
-        // The true argument overwrites an existing target file.
+        // The true argument overwrites an existing target file; its content is kept for Undo.
+        replacedContent = File.Exists(CopyFilePath) ? File.ReadAllBytes(CopyFilePath) : null;
         File.Copy(FilePath, CopyFilePath, true);
         Processor.ReportProgress("копирование файла завершено", EndPercent, true);
         return true;
@@ -51,11 +53,15 @@ namespace InstInterface.InstallerActions {
     }
 
     /// <summary>
-    /// Deletes only the copy. Any error is logged and swallowed, so the rollback goes on.
+    /// Deletes only the copy, or puts back the file it replaced. Any error is logged and
+    /// swallowed, so the rollback goes on.
     /// </summary>
     public override void Undo() {
       try {
-        File.Delete(copyFilePath);
+        if (replacedContent != null)
+          File.WriteAllBytes(copyFilePath, replacedContent);
+        else
+          File.Delete(copyFilePath);
       }
       catch (Exception ex) {
         Logger.Write(String.Empty, ex);

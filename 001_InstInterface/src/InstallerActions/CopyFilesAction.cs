@@ -111,7 +111,7 @@ namespace InstInterface.InstallerActions {
         // копируем директории
         foreach(FileSystemInfo path in RelativePathList) {
           if (path is DirectoryInfo) {
-            string nextPath = TargetDir + '\\' + path.Name;
+            string nextPath = TargetDir + '\\' + path;
             if (!Directory.Exists(nextPath)) {
               Directory.CreateDirectory(nextPath);
               // k counts both directories and files over RelativePathList.Count. With 4 entries,

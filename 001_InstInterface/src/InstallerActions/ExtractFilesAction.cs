@@ -203,12 +203,11 @@ namespace InstInterface.InstallerActions
                             {
                                 inputFileStream.CopyTo(outputFileStream);
                             }
+                            // Only files written here are listed, so Undo and unregistering leave
+                            // a skipped pre-existing file alone.
+                            PathList.Add(fi); // Сохраняем путь к файлу
                         }
 
-                        // A file that was skipped because it already existed is still added to the
-                        // list, so Undo and unregistering will also delete and remove that
-                        // pre-existing file.
-                        PathList.Add(fi); // Сохраняем путь к файлу
                         successCount++;
                         // Если пользователь принудительно завершил процесс, прерываем распаковку, возвращая фиктивный false
                         if (IsAborted())
@@ -262,7 +261,7 @@ namespace InstInterface.InstallerActions
         private Stream GetArchiveStream()
         {
             if (!string.IsNullOrEmpty(ArchivePath))
-                return File.Open(ArchivePath, FileMode.Open);
+                return File.Open(ArchivePath, FileMode.Open, FileAccess.Read, FileShare.Read);
             try
             {
                 if (FromStream)

@@ -132,15 +132,15 @@ namespace InstInterface.InstallerActions
                     // The exit code is checked and logged only for each file. A failed file does
                     // not fail the action.
                     ngenProc.Start();
+                    // The output is read before waiting, so a full pipe cannot block ngen.
+                    var output = ngenProc.StandardOutput.ReadToEnd();
                     ngenProc.WaitForExit();
                     if (ngenProc.ExitCode != 0)
                     {
                         var problemReason = string.Empty;
                         try
                         {
-                            // Output is read only after the process exits, so an ngen run that
-                            // fills the redirected output pipe could block before it exits.
-                            problemReason = new StreamReader(ngenProc.StandardOutput.BaseStream).ReadToEnd();
+                            problemReason = output;
                         }
                         catch (Exception ex)
                         {

@@ -34,10 +34,9 @@ namespace InstInterface.InstallerActions
                 {
                     try
                     {
-                        // This is a substring test, not a prefix test. Any process whose path
-                        // contains the folder text is killed. Processes whose MainModule cannot be
-                        // read throw and are skipped.
-                        if (process.MainModule.FileName.Contains(Path.GetFullPath(WorkingDirectory)))
+                        // Only processes whose path starts with the folder, of any case, are killed.
+                        // Processes whose MainModule cannot be read throw and are skipped.
+                        if (process.MainModule.FileName.StartsWith(Path.GetFullPath(WorkingDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                         {
                             Logger.Write(@"Убиваю процесс " + process.ProcessName);
                             process.Kill();

@@ -182,9 +182,8 @@ namespace InstInterface.InstallerActions
         {
             try
             {
-                // Undo builds fullName from a different format than Do and uses no locale, so it
-                // may not match the key that Do created.
-                string fullName = string.Format(StringRes.awVKc0Lodf, Product.ProductDescription.Name, Product.ProductDescription.Version);
+                // Undo builds fullName with the same format as Do, so it removes the key Do created.
+                string fullName = string.Format(StringRes.axiOZfnYLj, Product.ProductDescription.Name, Product.ProductDescription.Locale, Product.ProductDescription.Version);
                 string milkResGuid = string.Format(StringRes.axJoH3J094, Product.ProductDescription.Locale, Product.ProductDescription.Name, Product.ProductDescription.Version);                
                 string parentKeyPath = StringRes.ax_R70ijra + Product.ProductDescription.Manufacturer;
 

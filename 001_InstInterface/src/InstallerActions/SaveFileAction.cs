@@ -34,6 +34,7 @@ namespace InstInterface.InstallerActions
         }
 
         byte[] fileContent;
+        byte[] replacedContent;
         public byte[] FileContent
         {
             get
@@ -53,7 +54,9 @@ namespace InstInterface.InstallerActions
         {
             try
             {
-                // WriteAllBytes overwrites an existing file and does not create missing folders.
+                // WriteAllBytes overwrites an existing file, whose content is kept for Undo, and
+                // does not create missing folders.
+                replacedContent = File.Exists(SavePath) ? File.ReadAllBytes(SavePath) : null;
                 System.IO.File.WriteAllBytes(SavePath, FileContent);
                 return true;
             }
@@ -77,10 +80,13 @@ namespace InstInterface.InstallerActions
         /// </summary>
         public override void Undo()
         {
-            // Undo deletes the file even if it existed before Do overwrote it.
+            // Undo puts back a file that Do overwrote and deletes one that Do created.
             try
             {
-                File.Delete(SavePath);
+                if (replacedContent != null)
+                    File.WriteAllBytes(SavePath, replacedContent);
+                else
+                    File.Delete(SavePath);
             }
             catch (Exception ex)
             {

@@ -45,16 +45,16 @@ namespace InstInterface.InstallerActions
                 string parentKeyPath = StringRes.ax_R70ijra + productDesc.Manufacturer;
                 using (RegistryKey parentKey = Registry.CurrentUser.OpenSubKey(parentKeyPath, true))
                 {
-                    using (RegistryKey uninstSubKey = parentKey.OpenSubKey(milkResGuid))
+                    using (RegistryKey uninstSubKey = parentKey?.OpenSubKey(milkResGuid))
                     {
                         if (uninstSubKey != null)
                         {
                             regDumpList.Add(RegistryUtilities.DumpKey(uninstSubKey));
                         }
                     }
-                    // Deleting a missing key throws. The catch below then skips the uninstall
-                    // entry as well, yet Do still returns true.
-                    parentKey.DeleteSubKeyTree(milkResGuid);
+                    // A missing manufacturer or resource key is skipped, so the uninstall entry
+                    // below is still removed.
+                    parentKey?.DeleteSubKeyTree(milkResGuid, false);
                 }
 
                 using (RegistryKey uinstallKey = Registry.CurrentUser.OpenSubKey(StringRes.awFNC1uHdw , true))
@@ -67,7 +67,7 @@ namespace InstInterface.InstallerActions
                         }
                     }
 
-                    uinstallKey.DeleteSubKey(fullName);
+                    uinstallKey.DeleteSubKey(fullName, false);
                 }
             }
             catch (Exception ex)

@@ -92,9 +92,9 @@ namespace InstInterface.Requirements
 
                     if (dotNetKey != null)
                     {
-                        // The cast throws if Install is missing or is not a DWORD. The outer catch
-                        // then returns only the labels found so far.
-                        if ((int)dotNetKey.GetValue("Install") == 1)
+                        // The v4 key may hold only its Client and Full subkeys, so a missing Install
+                        // counts as 0. The cast throws if Install is not a DWORD.
+                        if ((int)dotNetKey.GetValue("Install", 0) == 1)
                         {
                             // .Net Framework 4.0 is installed
                             list.Add("v4");

@@ -75,10 +75,10 @@ namespace InstInterface.Requirements
             try
             {
                 var parts = versions[Version].Split('.');
-                // The service pack becomes the fourth (revision) part, e.g. WindowsXP with
-                // ServicePack 2 gives 5.1.2600.2. Version.CompareTo compares major, minor, build
-                // and then revision.
-                var job = new System.Version(int.Parse(parts[0]), int.Parse(parts[1]), int.Parse(parts[2]), ServicePack);
+                // The service pack becomes the fourth (revision) part as the OS gives it, with the
+                // major number in the high 16 bits, e.g. WindowsXP with ServicePack 2 gives
+                // 5.1.2600.131072. Version.CompareTo compares major, minor, build and then revision.
+                var job = new System.Version(int.Parse(parts[0]), int.Parse(parts[1]), int.Parse(parts[2]), ServicePack << 16);
                 this.isAvailable = System.Environment.OSVersion.Version.CompareTo(job) >= 0;
 
                 Logger.Write("Requirement '" + Name + "' isAvailable: " + isAvailable.ToString());

@@ -143,7 +143,7 @@ namespace InstInterface.Requirements
 
                     using (MemoryStream ms = new MemoryStream(data))
                     {
-                        using (ZipArchive archive = new ZipArchive(ms, ZipArchiveMode.Update))
+                        using (ZipArchive archive = new ZipArchive(ms, ZipArchiveMode.Read))
                         {
                             foreach (ZipArchiveEntry entry in archive.Entries)
                             {
@@ -158,6 +158,7 @@ namespace InstInterface.Requirements
                             // FullName keeps any folder part of the entry, so an entry inside a
                             // zip folder needs that folder under path.
                             fullPath = string.Format("{0}\\{1}", path, e.FullName);
+                            Directory.CreateDirectory(Path.GetDirectoryName(fullPath));
 
                             using (var stream = System.IO.File.Create(fullPath))
                             {
