@@ -82,9 +82,12 @@ public class ZyanKeeper<T> : BaseKeeper<T>, IDisposable where T : class
                 }
                 catch (Exception e)
                 {
-                    // Errors here are only logged. The caller gets the last service or null, and
-                    // the next access tries again.
+                    // Errors here are only logged. A half-built connection is dropped, so the caller
+                    // gets null and the next access tries again.
                     _log.Debug(e, "Error in ZyanKeeper.Service");
+                    _connection?.Dispose();
+                    _connection = null;
+                    _service = default;
                 }
 
                 return _service;

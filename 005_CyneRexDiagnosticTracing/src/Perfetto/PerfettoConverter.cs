@@ -403,8 +403,8 @@ namespace CyneRex.Diagnostic.Tracing.Perfetto
 
         /// <summary>
         /// Finds every (pid, operation) pair to draw as async. Configured operations count for
-        /// every pid that has spans; the rest are found per thread by walking spans in start order
-        /// against a stack of open spans.
+        /// every pid that has spans; the rest are found per thread by walking spans in start order per
+        /// row (a side track counts as one) against a stack of open spans.
         /// </summary>
         private HashSet<string> DetectAsyncOperations()
         {
@@ -418,7 +418,7 @@ namespace CyneRex.Diagnostic.Tracing.Perfetto
                     async.Add(AsyncKey(pid, operation));
                 }
             }
-            foreach (var group in _spans.GroupBy(s => ThreadKey(s.Activity.ProcessId, s.Activity.ThreadId)))
+            foreach (var group in _spans.GroupBy(s => ThreadKey(s.Activity.ProcessId, Tid(s))))
             {
                 var stack = new List<TraceSpan>();
 
@@ -506,10 +506,10 @@ namespace CyneRex.Diagnostic.Tracing.Perfetto
                     json.WriteStartObject();
                     Prop(json, "name", "command");
                     Prop(json, "cat", "flow");
-                    // The earliest span starts the flow ("s") and every later one is a step ("f")
-                    // bound to the enclosing slice ("bp":"e"). All steps share one id, so they
-                    // form one chain in start order.
-                    Prop(json, "ph", i == 0 ? "s" : "f");
+                    // The earliest span starts the flow ("s"), the middle ones are steps ("t") and
+                    // the last one ends it ("f"); later points bind to the enclosing slice
+                    // ("bp":"e"). All share one id, so they form one chain in start order.
+                    Prop(json, "ph", i == 0 ? "s" : i == ordered.Count - 1 ? "f" : "t");
                     if (i > 0)
                     {
                         Prop(json, "bp", "e");
