@@ -219,7 +219,9 @@ namespace Program.Tests.Android
                         writer.WriteLine(line);
                     }
                     listener.Stop();
-                    return command;
+                    // The console closes its connection once the reply is read.
+                    stream.ReadTimeout = 5000;
+                    return stream.Read(new byte[1], 0, 1) == 0 ? command : null;
                 }
             });
             return (new EmulatorConsole { Port = ((IPEndPoint)listener.LocalEndpoint).Port }, received);
@@ -255,6 +257,42 @@ namespace Program.Tests.Android
             var (console, received) = Serve("> ");
             console.Geo(30.123456f, 59.5f);
             Assert.Equal("geo fix 30.12346 59.5", received.Result);
+        }
+    }
+
+    public class AdbReaderTests
+    {
+        [Fact]
+        public async Task RepliesSplitOverSeveralReadsArriveWhole()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var server = Task.Run(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                using (var stream = client.GetStream())
+                {
+                    var command = new byte[16];
+                    stream.Read(command, 0, command.Length);
+                    foreach (var part in new[] { "OKAY", "00", "05he", "llo", "0000" })
+                    {
+                        stream.Write(System.Text.Encoding.ASCII.GetBytes(part), 0, part.Length);
+                        stream.Flush();
+                        Thread.Sleep(100);
+                    }
+                    listener.Stop();
+                    return System.Text.Encoding.ASCII.GetString(command);
+                }
+            });
+            using (var client = new TcpClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port))
+            {
+                var messages = new System.Collections.Generic.List<string>();
+                var reader = new AdbReader(client);
+                reader.MessageReceived += (_, message) => messages.Add(message);
+                await reader.SendCommandAsync("host:devices");
+                Assert.Equal(new[] { "hello", "" }, messages);
+            }
+            Assert.Equal("000Chost:devices", await server);
         }
     }
 

@@ -623,7 +623,8 @@ namespace Android.Helpers
 							}
 							string proxyLogin = GetChildInnerXml(proxy, GetString(832352));
 							string proxyPassword = GetChildInnerXml(proxy, GetString(832402));
-							if (!proxyLogin.Equals(login) || !proxyPassword.Equals(password))
+							// The stored values are markup, so the given ones are compared in that form.
+							if (!proxyLogin.Equals(doc.CreateTextNode(login).OuterXml) || !proxyPassword.Equals(doc.CreateTextNode(password).OuterXml))
 							{
 								continue;
 							}
@@ -669,7 +670,7 @@ namespace Android.Helpers
 						typeAttribute.InnerText = (type == GetString(380826)) ? GetString(379382) : GetString(379398);
 						if (!string.IsNullOrEmpty(login) && !string.IsNullOrEmpty(password))
 						{
-							proxyElement.InnerXml = string.Format(GetString(832888), new object[] { ip, port, login, password });
+							proxyElement.InnerXml = string.Format(GetString(832888), new object[] { ip, port, System.Security.SecurityElement.Escape(login), System.Security.SecurityElement.Escape(password) });
 						}
 						else
 						{

@@ -43,7 +43,9 @@ namespace Android.Instance
                                 pr = Process.GetProcessesByName(Strings.DroidProcessByName.Substring(
                                     0, Strings.DroidProcessByName.Length - ".exe".Length));
                                 var fp = pr.FirstOrDefault();
-                                Android.Helpers.ProxifierHelper.Instance.ConnectProxyfier(fp.Id, Path.Combine(GlobalParameters.Instance.BlueStacksSettings.BlueStacksPath, Strings.DroidProcessByName), true);
+                                // With no emulator running there is no process to reconnect.
+                                if (fp != null)
+                                    Android.Helpers.ProxifierHelper.Instance.ConnectProxyfier(fp.Id, Path.Combine(GlobalParameters.Instance.BlueStacksSettings.BlueStacksPath, Strings.DroidProcessByName), true);
                                 break;
 
                             case Android.Enum.VirtualMachineType.Default:

@@ -38,7 +38,8 @@ namespace Android.Sdk
             if (!enc4.StartsWith("OKAY"))
                 throw new Exception(command);
 
-            while (await stream.ReadAsync(buffer, 0, buffer.Length).ConfigureAwait(false) > 0)
+            // A reply may arrive split over several reads, so header and body are read whole.
+            while (await ReadFullyAsync(stream, buffer).ConfigureAwait(false) == buffer.Length)
             {
                 var len = Encoding.UTF8.GetString(buffer, 0, buffer.Length);
 
@@ -55,14 +56,20 @@ namespace Android.Sdk
 
                 var data = new byte[readBytesInt];
 
-                await stream
-                    .ReadAsync(data, 0, data.Length)
-                    .ConfigureAwait(false);
+                await ReadFullyAsync(stream, data).ConfigureAwait(false);
 
                 var output = Encoding.UTF8.GetString(data, 0, readBytesInt);
 
                 MessageReceived?.Invoke(this, output);
             }
+        }
+
+        private static async Task<int> ReadFullyAsync(NetworkStream stream, byte[] buffer)
+        {
+            int read = 0, count;
+            while (read < buffer.Length && (count = await stream.ReadAsync(buffer, read, buffer.Length - read).ConfigureAwait(false)) > 0)
+                read += count;
+            return read;
         }
     }
 }

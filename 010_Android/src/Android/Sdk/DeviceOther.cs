@@ -233,7 +233,7 @@ namespace Android.Sdk
 		public void ParseState(string value)
 		{
 			// Case-insensitive. An unknown name throws ArgumentException.
-			State = (DeviceState)Enum.Parse(typeof(DeviceState), value, ignoreCase: true);
+			State = (DeviceState)System.Enum.Parse(typeof(DeviceState), value, ignoreCase: true);
 		}
 
 		/// <summary>
@@ -298,7 +298,7 @@ namespace Android.Sdk
 		{
 			if (!IsEmulator) return;
 
-			var match = new Regex(@"emulator").Match(Name);
+			var match = new Regex(@"emulator-(\d+)").Match(Name);
 			if (match.Success)
 			{
 				SerialNumber = match.Groups[1].Value;

@@ -31,7 +31,7 @@ namespace Android.Sdk
             StringBuilder sb = new StringBuilder();
             try
             {
-                TcpClient client = new TcpClient();
+                using TcpClient client = new TcpClient();
                 client.ReceiveTimeout = 1000;
                 client.Connect("127.0.0.1", Port);
 

@@ -12,6 +12,11 @@ namespace IAndUtils.EventArgs
         /// </summary>
         private readonly object element;
 
+        public ElementMouseHoverEventArgs(object element)
+        {
+            this.element = element;
+        }
+
         #region Методы-свойства
         /// <summary>
         /// Read-only for handlers and typed as object, so cast it to the expected element type.

@@ -30,8 +30,10 @@ namespace Android.Sdk.BSTweak
                     process.StartInfo.RedirectStandardOutput = true;
                     process.StartInfo.RedirectStandardError = true;
                     process.Start();
-                    // ReadToEnd returns only once the process closes its error stream, so this
-                    // call blocks until then.
+                    // The unread output is drained in the background, so a full pipe cannot
+                    // block the process. ReadToEnd returns only once the process closes its error
+                    // stream, so this call blocks until then.
+                    process.BeginOutputReadLine();
                     str = process.StandardError.ReadToEnd().Trim();
                 }
             }
@@ -60,6 +62,9 @@ namespace Android.Sdk.BSTweak
                     // encoding.
                     process.StartInfo.StandardOutputEncoding = Encoding.GetEncoding(866);
                     process.Start();
+                    // The unread error stream is drained in the background, so a full pipe cannot
+                    // block the process.
+                    process.BeginErrorReadLine();
                     str = process.StandardOutput.ReadToEnd().Trim();
                 }
             }

@@ -199,7 +199,7 @@ namespace Android.Sdk.Hierarchy
 
         public override string ContentDescription
         {
-            get { return GetProperty(ContentDesc, string.Empty); }
+            get { CollectProperties(); return GetProperty(ContentDesc, string.Empty); }
         }
 
 
@@ -310,10 +310,9 @@ namespace Android.Sdk.Hierarchy
                 if (hash == -1)
                 {
                     hash = 5;
-                    // Starts from 5 and mixes in the full name and the raw node text with the
-                    // multiplier 67.
+                    // Starts from 5 and mixes in the full name, which alone decides Equals, with
+                    // the multiplier 67.
                     hash = 67 * hash + (_fullName != null ? _fullName.GetHashCode() : 0);
-                    hash = 67 * hash + (_node != null ? _node.GetHashCode() : 0);
                     _hashCode = hash;
                 }
                 return _hashCode;
@@ -402,7 +401,7 @@ namespace Android.Sdk.Hierarchy
         }
 
         private bool IsRoot()
-              => RootClassesArray.Any(name => _fullName.Contains(name + "@"));
+              => Parent == null || RootClassesArray.Any(name => _fullName.Contains(name + "@"));
 
         private readonly static string[] RootClassesArray = new string[]
         {

@@ -149,7 +149,8 @@ namespace Android.Sdk.Hierarchy
         {
             // Reads the LIST reply until DONE. or the end of the stream. The first token of each
             // line is passed as the second Window argument, and errors here are not caught.
-            var networkStream = new TcpClient("127.0.0.1", dev.HierarchyViewerLocalPort).GetStream();
+            using var client = new TcpClient("127.0.0.1", dev.HierarchyViewerLocalPort);
+            var networkStream = client.GetStream();
             StreamWriter streamWriter = new StreamWriter(networkStream);
             streamWriter.Write("LIST");
             streamWriter.WriteLine();
@@ -196,12 +197,12 @@ namespace Android.Sdk.Hierarchy
                 if (item.Key.Equals("top"))
                 {
                     // Positions are scaled and then shifted, while sizes are only scaled: top 10,
-                    // scale 1.5 and offsetX 100 give floor(115), "115".
-                    text = Math.Floor(scale * int.Parse(text) + offsetX).ToString();
+                    // scale 1.5 and offsetY 100 give floor(115), "115".
+                    text = Math.Floor(scale * int.Parse(text) + offsetY).ToString();
                 }
                 if (item.Key.Equals("left"))
                 {
-                    text = Math.Floor(scale * int.Parse(text) + offsetY).ToString();
+                    text = Math.Floor(scale * int.Parse(text) + offsetX).ToString();
                 }
                 if (item.Key.Equals("height"))
                 {
