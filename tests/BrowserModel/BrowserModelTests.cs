@@ -129,6 +129,8 @@ namespace Program.Tests.BrowserModel
             Assert.Equal(withTypes, parsed);
             Assert.NotEqual(plain, parsed);
             Assert.Null(PluginItem.Parse("a¶b").Name);
+            Assert.Equal(2, new HashSet<PluginItem> { PluginItem.Parse("a¶b"), new PluginItem(), plain }.Count);
+            Assert.Single(new HashSet<PluginMimeType> { new PluginMimeType(), new PluginMimeType() });
         }
 
         [Fact]
@@ -175,6 +177,17 @@ namespace Program.Tests.BrowserModel
         {
             var args = new PageEventArgs(7, type);
             Assert.Equal((7, status, type, loading), (args.Id, args.Status, args.EventType, args.PageLoading));
+        }
+
+        [Fact]
+        public void TabClickArgsPassThroughTheDataContractSerializer()
+        {
+            var serializer = new System.Runtime.Serialization.DataContractSerializer(typeof(TabBeforeClickEventArgs));
+            var buffer = new System.IO.MemoryStream();
+            serializer.WriteObject(buffer, new TabBeforeClickEventArgs(3, new System.Drawing.Point(5, 6), true, false) { ShowTime = 10 });
+            buffer.Position = 0;
+            var args = (TabBeforeClickEventArgs)serializer.ReadObject(buffer);
+            Assert.Equal((3, new System.Drawing.Point(5, 6), true, false, 10), (args.Id, args.ClickPoint, args.IsClick, args.IsTouch, args.ShowTime));
         }
 
         [Fact]

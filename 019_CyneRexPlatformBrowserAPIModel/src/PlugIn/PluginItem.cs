@@ -127,13 +127,13 @@ namespace CyneRex.Platform.Browser.API.Model.PlugIn
 
         public override int GetHashCode()
         {
-            // All four strings and MimeTypes must be non-null. XOR over the mime hashes ignores
+            // Null fields hash as 0, as Equals accepts them. XOR over the mime hashes ignores
             // order, which matches Equals.
-            int hash = this.Name.GetHashCode() ^
-                this.FileName.GetHashCode() ^
-                this.Description.GetHashCode() ^
-                this.Version.GetHashCode();
-            foreach (var mimeType in MimeTypes)
+            int hash = (this.Name?.GetHashCode() ?? 0) ^
+                (this.FileName?.GetHashCode() ?? 0) ^
+                (this.Description?.GetHashCode() ?? 0) ^
+                (this.Version?.GetHashCode() ?? 0);
+            foreach (var mimeType in MimeTypes ?? new PluginMimeType[0])
             {
                 hash ^= mimeType.GetHashCode();
             }

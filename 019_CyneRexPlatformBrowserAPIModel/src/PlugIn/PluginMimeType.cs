@@ -48,10 +48,10 @@ namespace CyneRex.Platform.Browser.API.Model.PlugIn
 
         public override int GetHashCode()
         {
-            // All three fields must be non-null for hashing.
-            return this.Type.GetHashCode() ^
-                this.Description.GetHashCode() ^
-                this.Extensions.GetHashCode();
+            // Null fields hash as 0, as Equals accepts them.
+            return (this.Type?.GetHashCode() ?? 0) ^
+                (this.Description?.GetHashCode() ?? 0) ^
+                (this.Extensions?.GetHashCode() ?? 0);
         }
 
         public override bool Equals(object obj)

@@ -16,6 +16,7 @@ namespace CyneRex.Platform.Browser.API.Model.Tab
         public int Id
         {
             get;
+            private set;
         }
 
         /// <summary>
@@ -25,6 +26,7 @@ namespace CyneRex.Platform.Browser.API.Model.Tab
         public Point ClickPoint
         {
             get;
+            private set;
         }
 
         /// <summary>
@@ -44,6 +46,7 @@ namespace CyneRex.Platform.Browser.API.Model.Tab
         public bool IsClick
         {
             get;
+            private set;
         }
 
         /// <summary>
@@ -53,6 +56,7 @@ namespace CyneRex.Platform.Browser.API.Model.Tab
         public bool IsTouch
         {
             get;
+            private set;
         }
 
         #endregion
