@@ -335,6 +335,7 @@ namespace Program.Tests.Android
             Assert.True(plain != new IntegrationProfileId { ProfileId = "P" });
             Assert.True(new IntegrationProfileId { ProfileId = "p", WorkspaceId = "a" } != new IntegrationProfileId { ProfileId = "p", WorkspaceId = "A" });
             Assert.False(plain == null);
+            Assert.Single(new System.Collections.Generic.HashSet<IntegrationProfileId> { plain, new IntegrationProfileId { ProfileId = "p", WorkspaceId = Guid.Empty.ToString() } });
             var withWorkspace = new IntegrationProfileId { ProfileId = "p", WorkspaceId = "w" };
             Assert.Equal(withWorkspace, IntegrationProfileId.FromJson(withWorkspace.ToJson()));
             Assert.Null(IntegrationProfileId.FromJson("  "));

@@ -38,8 +38,12 @@ namespace Android.Sdk
                 throw new Exception(command);
 
             // The loop ends only when the server closes the connection.
-            while (await stream.ReadAsync(res, 0, res.Length).ConfigureAwait(false) != 0)
+            int headerRead, more;
+            while ((headerRead = await stream.ReadAsync(res, 0, res.Length).ConfigureAwait(false)) != 0)
             {
+                // The length header may arrive in pieces too, so it is read whole first.
+                while (headerRead < res.Length && (more = await stream.ReadAsync(res, headerRead, res.Length - headerRead).ConfigureAwait(false)) > 0)
+                    headerRead += more;
                 // Each reply starts with a four-character hex length, so "001A" means a 26-byte
                 // payload; non-hex text makes int.Parse throw.
                 reply = int.Parse(Encoding.UTF8.GetString(res, 0, res.Length), System.Globalization.NumberStyles.HexNumber);

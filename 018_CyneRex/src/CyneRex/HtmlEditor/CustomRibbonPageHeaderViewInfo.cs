@@ -29,8 +29,8 @@ namespace CyneRex.HtmlEditor
                     (Environment.OSVersion.Version < new Version(6, 2)))
                     return DwmIsCompositionEnabled();
                 // On 6.2 and later, glass depends only on the form's state. A minimized form or a
-                // missing form gives false.
-                RibbonForm form = (RibbonForm)base.ViewInfo.Form;
+                // missing form, or one that is no ribbon form, gives false.
+                RibbonForm form = base.ViewInfo.Form as RibbonForm;
                 if (form == null)
                     return false;
                 return

@@ -11,8 +11,9 @@ namespace OpenMetrics.Otlp
     public static class OtlpExtensions
     {
         /// <summary>
-        /// Registers the authenticating handler, the "otlp" HTTP client and a metrics pipeline that
-        /// exports hardware and software meters to the collector under baseUri.
+        /// Registers the authenticating handler, the HTTP client and a metrics pipeline that exports
+        /// hardware and software meters to the collector under baseUri. The client bears the name
+        /// that the OTLP metric exporter asks the client factory for, so exports go through it.
         /// </summary>
         public static IServiceCollection AddOtlp(this IServiceCollection services, Uri baseUri)
         {
@@ -21,7 +22,7 @@ namespace OpenMetrics.Otlp
             services.AddTransient<OtlpAuthenticatedHttpHandler>();
 
             services
-                .AddHttpClient("otlp")
+                .AddHttpClient("OtlpMetricExporter")
                 .AddHttpMessageHandler<OtlpAuthenticatedHttpHandler>();
 
             services.AddOpenTelemetry()

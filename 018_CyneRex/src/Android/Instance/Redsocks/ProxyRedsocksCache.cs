@@ -34,10 +34,12 @@ namespace Android.Instance.Redsocks
 	  }
 
       /// <summary>
-      /// Returns null when the key is absent rather than throwing as the indexer would.
+      /// Returns null when the key is absent rather than throwing as the indexer would. Reads take
+      /// the same lock as writes, as a Dictionary must not be read while it is written.
       /// </summary>
       public string Get(string key)
 	  {
+		 lock (cacheLock)
 		 if (_value.ContainsKey(key)) return _value[key];
 		 else return null;
 	  }

@@ -22,9 +22,9 @@ namespace Android.Sdk.Emulators
 				var rotationStr = Adb.Instance.ShellCommand
 				(
 					_parent.DroidInstance.Device,
-					"dumpsys display | grep DisplayDeviceInfo | grep -Po '\\d{3,5} x \\d{3,5}'"
+					"dumpsys display | grep DisplayDeviceInfo | grep -Po 'rotation \\d'"
 				);
-				var rotationMatch = Regex.Match(rotationStr, @"0x0-(\d{3,5})x(\d{3,5})");
+				var rotationMatch = Regex.Match(rotationStr, @"rotation (\d)");
 				if (rotationMatch.Success)
 				{
 					rotation = Convert.ToInt32(rotationMatch.Groups[1].Value);

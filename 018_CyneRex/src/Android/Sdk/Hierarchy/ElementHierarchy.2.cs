@@ -344,7 +344,7 @@ namespace Android.Sdk.Hierarchy {
         }
 
         /// <summary>
-        /// Equality uses fullName only, while the hash code also mixes in rawData.
+        /// Equality uses fullName only, and so does the hash code.
         /// </summary>
         public override bool Equals(object obj) {
             if(obj == null) {
@@ -393,7 +393,6 @@ namespace Android.Sdk.Hierarchy {
             // Standard multiply-and-add hash with seed 5 and factor 67, null fields contributing
             // 0.
             cachedHashCode = 67 * cachedHashCode + (fullName != null ? fullName.GetHashCode() : 0);
-            cachedHashCode = 67 * cachedHashCode + (rawData != null ? rawData.GetHashCode() : 0);
             return cachedHashCode;
         }
         #endregion

@@ -163,12 +163,11 @@ namespace Android.Sdk.Hierarchy
             get
             {
                 this.LoadProperties();
-                // Falls back to mRight when getWidth() is absent, so the result is mRight itself
-                // and not mRight minus mLeft.
+                // Falls back to mRight minus mLeft when getWidth() is absent.
                 int w = this.TryGetProperty("getWidth()", -1);
                 if (w == -1)
                 {
-                    w = this.TryGetProperty("mRight", 0);
+                    w = this.TryGetProperty("mRight", 0) - this.TryGetProperty("mLeft", 0);
                 }
 
                 return w;
@@ -180,12 +179,12 @@ namespace Android.Sdk.Hierarchy
             get
             {
                 this.LoadProperties();
-                // Falls back to mBottom when getHeight() is absent, the same way Width falls back
-                // to mRight.
+                // Falls back to mBottom minus mTop when getHeight() is absent, the same way as
+                // Width.
                 int h = this.TryGetProperty("getHeight()", -1);
                 if (h == -1)
                 {
-                    h = this.TryGetProperty("mBottom", 0);
+                    h = this.TryGetProperty("mBottom", 0) - this.TryGetProperty("mTop", 0);
                 }
 
                 return h;
@@ -229,8 +228,7 @@ namespace Android.Sdk.Hierarchy
         {
             get
             {
-                // This does not call LoadProperties first, so it returns empty until some other
-                // member has triggered parsing.
+                this.LoadProperties();
                 string cd = this.TryGetProperty("getContentDescription()", string.Empty);
                 return cd;
             }
@@ -316,8 +314,7 @@ namespace Android.Sdk.Hierarchy
                 el = (ElementHierarchy)obj;
             }
 
-            // Only the full name decides equality. Two elements with the same full name but
-            // different data are equal yet hash differently.
+            // Only the full name decides equality, and the hash.
             return this.fullName == el.fullName;
         }
 
@@ -355,14 +352,12 @@ namespace Android.Sdk.Hierarchy
         public override int GetHashCode()
         {
             // The hash is computed once and cached, with -1 meaning not yet computed, and is built
-            // from both the full name and the raw data.
+            // from the full name, which alone decides Equals.
             if (this.hashCode == -1)
             {
                 this.hashCode = 5;
 
                 this.hashCode = (67 * this.hashCode) + (this.fullName != null ? this.fullName.GetHashCode() : 0);
-
-                this.hashCode = (67 * this.hashCode) + (this.data != null ? this.data.GetHashCode() : 0);
             }
 
             return this.hashCode;

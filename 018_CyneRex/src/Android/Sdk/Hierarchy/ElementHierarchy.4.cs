@@ -475,8 +475,8 @@ namespace Android.Sdk.Hierarchy
         }
 
         /// <summary>
-        /// The result is cached, with -1 as the unset marker. This assumes fullName and
-        /// rawProperties do not change once the hash has been taken.
+        /// The result is cached, with -1 as the unset marker. This assumes fullName, which
+        /// alone decides Equals, does not change once the hash has been taken.
         /// </summary>
         public override int GetHashCode()
         {
@@ -484,7 +484,6 @@ namespace Android.Sdk.Hierarchy
             {
                 hashCode = 5;
                 hashCode = 67 * hashCode + ((fullName != null) ? fullName.GetHashCode() : 0);
-                hashCode = 67 * hashCode + ((rawProperties != null) ? rawProperties.GetHashCode() : 0);
             }
             return hashCode;
         }

@@ -276,11 +276,14 @@ namespace Android.Sdk.Hierarchy
             }
         }
 
-        /// <summary>
-        /// Reads the lookup without parsing first, so it returns the default until another accessor
-        /// has triggered parsing.
-        /// </summary>
-        public override string ContentDescription => GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1081384), string.Empty);
+        public override string ContentDescription
+        {
+            get
+            {
+                ParseProperties();
+                return GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1081384), string.Empty);
+            }
+        }
 
         public override string Hint => string.Empty;
 
@@ -330,8 +333,7 @@ namespace Android.Sdk.Hierarchy
             if (obj == null || GetType() != obj.GetType())
                 return false;
             ElementHierarchy elementHierarchy = (ElementHierarchy) obj;
-            // Equality uses only the full name, while the hash also mixes in the raw property
-            // string, so equal elements with different property strings hash differently.
+            // Equality uses only the full name, and so does the hash.
             if (WYSNKdsyEPH == elementHierarchy.WYSNKdsyEPH)
                 return true;
             return WYSNKdsyEPH != null && WYSNKdsyEPH.Equals(elementHierarchy.WYSNKdsyEPH);
@@ -356,7 +358,6 @@ namespace Android.Sdk.Hierarchy
             {
                 hashCode = 5;
                 hashCode = 67 * hashCode + (WYSNKdsyEPH != null ? WYSNKdsyEPH.GetHashCode() : 0);
-                hashCode = 67 * hashCode + (ORYNKZ8VSUG != null ? ORYNKZ8VSUG.GetHashCode() : 0);
             }
             return hashCode;
         }

@@ -270,7 +270,7 @@ namespace Android.Sdk.Hierarchy
 		{
 			int right = 0;
 			int bottom = 0;
-			this._bounds = element.Attributes["package"]?.Value;
+			this._bounds = element.Attributes["bounds"]?.Value;
 			if (this._bounds != null)
 			{
 				// The pattern reads two corners, left-top then right-bottom, so the w and h groups

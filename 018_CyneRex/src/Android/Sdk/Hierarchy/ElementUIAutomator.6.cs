@@ -18,7 +18,7 @@ namespace Android.Sdk.Hierarchy
 				string text = "";
 				if (!string.IsNullOrEmpty(m_text))
 				{
-					text = "@text=" + m_text + "";
+					text = "[@text=\"" + m_text + "\"]";
 				}
 				else if (!string.IsNullOrEmpty(m_contentDescription))
 				{

@@ -76,7 +76,7 @@ namespace Android.Sdk.Hierarchy
 
                 if (match.Success)
                 {
-                    _id = match.Groups["x0"].Value;
+                    _id = match.Groups[1].Value;
                 }
                 else
                 {

@@ -154,7 +154,7 @@ namespace Android.Sdk.Hierarchy
             else if (attrName.Equals("resource-id", StringComparison.OrdinalIgnoreCase))
                 return Id;
             else if (attrName.Equals("index", StringComparison.OrdinalIgnoreCase))
-                return Id;
+                return index.ToString();
             else if (attrName.Equals("content-desc", StringComparison.OrdinalIgnoreCase))
                 return ContentDescription;
             else if (attrName.Equals("hint", StringComparison.OrdinalIgnoreCase))

@@ -38,6 +38,9 @@ namespace CyneRex.ProductsIntegration.Abstracts
 			return Equals(obj as IntegrationProfileId);
 		}
 
+		// Equal ids always share their ProfileId, whatever form their workspace takes.
+		public override int GetHashCode() => ProfileId?.GetHashCode() ?? 0;
+
 		public bool Equals(IntegrationProfileId? other)
 		{
 			if (other is null) return false;
