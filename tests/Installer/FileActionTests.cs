@@ -13,7 +13,7 @@ namespace Program.Tests.Installer
 {
     public class FileActionTests
     {
-        private static byte[] Zip(params (string Name, string Text)[] entries)
+        internal static byte[] Zip(params (string Name, string Text)[] entries)
         {
             var buffer = new MemoryStream();
             using (var zip = new ZipArchive(buffer, ZipArchiveMode.Create, true))

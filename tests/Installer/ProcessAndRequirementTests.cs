@@ -79,17 +79,13 @@ namespace Program.Tests.Installer
         {
             using (var temp = new TempFolder())
             {
-                var modules = new MemoryStream();
-                using (var zip = new System.IO.Compression.ZipArchive(modules, System.IO.Compression.ZipArchiveMode.Create, true))
-                {
-                    zip.CreateEntry("Zapros.dll").Open().Dispose();
-                }
-                HostResources.Init(new Dictionary<string, byte[]> { ["ngen.rar"] = HostResources.ExitProgram(1, 200000), ["zapros.rar"] = modules.ToArray() });
+                HostResources.Init(new Dictionary<string, byte[]> { ["ngen.rar"] = HostResources.ExitProgram(1, 200000), ["zapros.rar"] = FileActionTests.Zip(("Zapros.dll", "")) });
                 var install = new InstallDllAction { Processor = new RecordingProcessor(), TempNgenDir = temp.File("ngen") };
                 var run = System.Threading.Tasks.Task.Run(() => install.Do());
                 Assert.True(run.Wait(60000));
                 Assert.True(run.Result);
-                Assert.False(Directory.Exists(temp.File("ngen")));
+                // The action removes its temp folder on a thread of its own.
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => !Directory.Exists(temp.File("ngen")), 10000));
             }
         }
 
