@@ -63,7 +63,7 @@ namespace InstInterface.InstallerActions
                 // Progress spreads evenly from StartPercent to EndPercent. For example, with 5
                 // files over 20..60, file index 2 reports 20 + 40*2/4 = 40. A single file reports
                 // EndPercent, which avoids dividing by zero.
-                currentPercent = files.Count > 1 ? (int)(StartPercent + ((double)(EndPercent - StartPercent) * (double)counter) / (double)(files.Count - 1)) : EndPercent;
+                currentPercent = files.Count > 1 ? (int)(StartPercent + ((double)(EndPercent - StartPercent) * counter) / (files.Count - 1)) : EndPercent;
                 
                 Processor.ReportProgress(StringRes.awodf6fsvT + Path.GetFileName(files[counter].Name), currentPercent, true);
             }

@@ -15,8 +15,8 @@ namespace InstInterface {
 			set { this.targetPath = value; }
 		}
 		public string IconLocation {
-			get { return this.iconLoaction; }
-			set { this.iconLoaction = value; }
+			get { return this.iconLocation; }
+			set { this.iconLocation = value; }
 		}
 		public ShortcutDestinationEnum Destination {
 			get { return this.destination; }
@@ -26,7 +26,7 @@ namespace InstInterface {
 		#region Fields
 		private string name;
 		private string targetPath;
-		private string iconLoaction;
+		private string iconLocation;
 		private ShortcutDestinationEnum destination;
 		#endregion Fields
 

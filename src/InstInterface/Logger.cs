@@ -78,8 +78,7 @@ namespace InstInterface
 						}
 						// "|" separates the columns, so pipes and semicolons are removed from the
 						// text: "a|b;c" becomes "abc".
-						string text2 = message.Replace("|", "").Replace(";", "");
-						text = text + " " + text2;
+						text = text + " " + message.Replace("|", "").Replace(";", "");
 						streamWriter.WriteLine(text);
 					}
 				}

@@ -275,7 +275,7 @@ namespace InstInterface
         /// </summary>
         public virtual void DoActions()
         {
-            this.InstructionProcessor.ReportProgress("Подготовка", (int)0, true);
+            this.InstructionProcessor.ReportProgress("Подготовка", 0, true);
 
             this.InitActions();            
 

@@ -121,7 +121,7 @@ namespace InstInterface.InstallerActions
                         // Max(..., 1) prevents division by zero when there is one item.
                         Processor.ReportProgress("Copied: " +
                             Path.GetFileName(SourcePathList[i].Name),
-                            (int)(StartPercent + (double)((EndPercent - StartPercent) * i) / (double)Math.Max(SourcePathList.Count - 1, 1)), false);
+                            (int)(StartPercent + (double)((EndPercent - StartPercent) * i) / Math.Max(SourcePathList.Count - 1, 1)), false);
                     }
                 }
             }
