@@ -40,20 +40,20 @@ public class ZyanErrorHandler
                 {
                     // Works on a snapshot of the keys, so entries added during the pass wait for
                     // the next one.
-                    var e_keys = _errors.Keys.ToList();
-                    foreach (var e_key in e_keys)
+                    var keys = _errors.Keys.ToList();
+                    foreach (var key in keys)
                     {
-                        if(_errors.TryGetValue(e_key, out var current))
+                        if(_errors.TryGetValue(key, out var current))
                         {
                             if(current <= 1)
                             {
-                                _errors.TryRemove(e_key, out var removed);
+                                _errors.TryRemove(key, out _);
                             }
                             else
                             {
                                 // Only applies if no error was counted since the read. On a lost
                                 // race the count stays as it is for this round.
-                                _errors.TryUpdate(e_key, current-1, current);
+                                _errors.TryUpdate(key, current-1, current);
                             }
                         }
                     }
