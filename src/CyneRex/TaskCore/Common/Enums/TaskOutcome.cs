@@ -1,5 +1,3 @@
-using System.Threading.Tasks;
-
 namespace CyneRex.TaskCore.Common.Enums
 {
     /// <summary>
