@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using CyneRex.ProfileHelpers;
 
 namespace CyneRex.ProfileHelpers.Enums
 {

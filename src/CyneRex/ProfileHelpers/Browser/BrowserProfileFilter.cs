@@ -29,22 +29,22 @@ namespace CyneRex.ProfileHelpers.Browser
 
         public BrowserProfileFilter FromString(string str)
         {
-            var tmp = JsonConvert.DeserializeObject<BrowserProfileFilter>(str);
-            Browsers = tmp.Browsers;
-            BrowsersVersions = tmp.BrowsersVersions;
-            OperationSystems = tmp.OperationSystems;
-            Platforms = tmp.Platforms;
-            Emulations = tmp.Emulations;
+            var parsed = JsonConvert.DeserializeObject<BrowserProfileFilter>(str);
+            Browsers = parsed.Browsers;
+            BrowsersVersions = parsed.BrowsersVersions;
+            OperationSystems = parsed.OperationSystems;
+            Platforms = parsed.Platforms;
+            Emulations = parsed.Emulations;
             return this;
         }
 
         public void FixVersions()
         {
-            var Braw = JsonConvert.DeserializeObject<JObject>(Browsers);
+            var browsers = JsonConvert.DeserializeObject<JObject>(Browsers);
             var versions = JsonConvert.DeserializeObject<JObject>(BrowsersVersions);
             var versionsChildren = versions.Children().Select(x => x as JProperty).Where(x => x != null);
-            var braw = Braw.Children().Select(x => x as JProperty).Where(x => x != null && versionsChildren.All(ver => ver.Name != x.Name)).ToList();
-            foreach (var missedBrowser in braw)
+            var missedBrowsers = browsers.Children().Select(x => x as JProperty).Where(x => x != null && versionsChildren.All(ver => ver.Name != x.Name)).ToList();
+            foreach (var missedBrowser in missedBrowsers)
             {
                 var properties = new JObject();
                 properties.Add("min", "");

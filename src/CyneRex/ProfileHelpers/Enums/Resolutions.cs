@@ -1,5 +1,3 @@
-using CyneRex.ProfileHelpers;
-
 namespace CyneRex.ProfileHelpers.Enums
 {
     public enum Resolutions
