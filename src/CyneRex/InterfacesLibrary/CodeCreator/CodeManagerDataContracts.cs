@@ -269,7 +269,7 @@ namespace CyneRex.InterfacesLibrary.CodeCreator
         /// Карта ошибок по имени поля: null = ошибок нет.
         /// </summary>
         [DataMember]
-        public System.Collections.Generic.Dictionary<string, CodeRunnerFault> FieldErrors { get; set; }
+        public Dictionary<string, CodeRunnerFault> FieldErrors { get; set; }
         /// <summary>Ошибка для поля или null.</summary>
         public CodeRunnerFault ErrorOf(string field)
         {
@@ -291,7 +291,7 @@ namespace CyneRex.InterfacesLibrary.CodeCreator
             // serializes FieldErrors as null.
             if (FieldErrors == null)
             {
-                FieldErrors = new System.Collections.Generic.Dictionary<string, CodeRunnerFault>();
+                FieldErrors = new Dictionary<string, CodeRunnerFault>();
             }
             // This is an indexer write, so a second error for the same field replaces the first. A
             // null field throws, because Dictionary keys cannot be null.
