@@ -77,27 +77,27 @@ namespace CyneRex.Platform.Browser.API.Model.TrafficMonitor
         {
             try
             {
-                string[] strArray = url.Split(new string[]
+                string[] urlLabels = url.Split(new string[]
                 {
                     "."
                 }, StringSplitOptions.RemoveEmptyEntries);
-                string[] strArray2 = domain.Split(new string[]
+                string[] domainLabels = domain.Split(new string[]
                 {
                     "."
                 }, StringSplitOptions.RemoveEmptyEntries);
-                if (strArray2.Length > strArray.Length)
+                if (domainLabels.Length > urlLabels.Length)
                 {
                     return false;
                 }
-                int num = strArray.Length - strArray2.Length;
-                int num2 = strArray2.Length - 1;
-                while (num2 >= 0)
+                int offset = urlLabels.Length - domainLabels.Length;
+                int label = domainLabels.Length - 1;
+                while (label >= 0)
                 {
-                    if (!strArray2[num2].Equals(strArray[num2 + num], StringComparison.OrdinalIgnoreCase))
+                    if (!domainLabels[label].Equals(urlLabels[label + offset], StringComparison.OrdinalIgnoreCase))
                     {
                         return false;
                     }
-                    num2--;
+                    label--;
                 }
                 return true;
             }
