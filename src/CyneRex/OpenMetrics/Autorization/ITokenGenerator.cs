@@ -1,6 +1,4 @@
-using NLog;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
+using System.Threading.Tasks;
 
 namespace CyneRex.OpenMetrics.Autorization
 {
@@ -9,6 +7,6 @@ namespace CyneRex.OpenMetrics.Autorization
     /// </summary>
     public interface ITokenGenerator
     {
-        System.Threading.Tasks.Task<string> GetToken();
+        Task<string> GetToken();
     }
 }

@@ -17,12 +17,12 @@ namespace CyneRex.OpenMetrics.Otlp
             services.AddOpenTelemetry().WithMetrics(builder =>
             {
                 builder.AddOtlpExporter(
-                    (on, _) => 
+                    (options, _) => 
                     {
-                        on.Protocol = OtlpExportProtocol.HttpProtobuf; 
+                        options.Protocol = OtlpExportProtocol.HttpProtobuf; 
                         // The url is parsed when the exporter options are built, so an invalid or
                         // relative url throws then, not here.
-                        on.Endpoint = new Uri(url);
+                        options.Endpoint = new Uri(url);
                     }
                 )
                 .AddDiagnosticsHardwareInfoMetrics()

@@ -1,5 +1,3 @@
-using System.ComponentModel.DataAnnotations;
-
 namespace CyneRex.OpenMetrics.Autorization;
 
 /// <summary>
