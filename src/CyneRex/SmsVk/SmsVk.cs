@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using CyneRex.CommonSmsLibrary;
 
 namespace CyneRex.SmsVk
@@ -17,7 +18,7 @@ namespace CyneRex.SmsVk
         {
             // Keys must match the service's raw error replies exactly; the values are localized
             // messages from the resource file.
-            _error = new System.Collections.Specialized.StringDictionary
+            _error = new StringDictionary
             {
                 // зависит от апи сайтов
                 {"BAD_KEY", global::SmsVk.Properties.CyneRex_SmsVkStringResources.неверный_apiключ },
@@ -30,7 +31,7 @@ namespace CyneRex.SmsVk
             };
   
             // Status replies are mapped to short English labels rather than localized resources.
-            _answer = new  System.Collections.Specialized.StringDictionary
+            _answer = new StringDictionary
             {
                 // зависит от апи сайтов
                 {"NO_NUMBERS", "No numbers" },

@@ -1,5 +1,4 @@
 using System;
-using CyneRex.SmsVk;
 
 namespace CyneRex.SmsVk
 {
