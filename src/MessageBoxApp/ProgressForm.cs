@@ -39,7 +39,7 @@ namespace MessageBoxApp
 			this.SuspendLayout();
 			this.progressBar1.Dock = DockStyle.Fill;
 			this.progressBar1.Location = new Point(0, 0);
-			this.progressBar1.Name = (string)EmbeddedResourceLoader.DecryptResourceString(13940);
+			this.progressBar1.Name = EmbeddedResourceLoader.DecryptResourceString(13940);
 			this.progressBar1.Size = new Size(123, 10);
 			this.progressBar1.TabIndex = 0;
 			this.progressBar1.Value = 65;
@@ -47,10 +47,10 @@ namespace MessageBoxApp
 			this.ClientSize = new Size(123, 10);
 			this.Controls.Add(this.progressBar1);
 			this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
-			this.Icon = (Icon)resourceManager.GetObject((string)EmbeddedResourceLoader.DecryptResourceString(13968));
-			this.Name = (string)EmbeddedResourceLoader.DecryptResourceString(13992);
+			this.Icon = (Icon)resourceManager.GetObject(EmbeddedResourceLoader.DecryptResourceString(13968));
+			this.Name = EmbeddedResourceLoader.DecryptResourceString(13992);
 			this.StartPosition = FormStartPosition.CenterScreen;
-			this.Text = (string)EmbeddedResourceLoader.DecryptResourceString(14018);
+			this.Text = EmbeddedResourceLoader.DecryptResourceString(14018);
 			this.TopMost = true;
 			this.ResumeLayout(false);
 		}

@@ -10,10 +10,10 @@ namespace MessageBoxApp
 	internal partial class MessageBoxForm : Form
 	{
 		private System.ComponentModel.Container components;
-		private GradientPanel panel1;
-		private System.Windows.Forms.Button button1;
-		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Label label2;
+		private GradientPanel gradientPanel;
+		private System.Windows.Forms.Button closeButton;
+		private System.Windows.Forms.Label captionLabel;
+		private System.Windows.Forms.Label textLabel;
 
 		#region Конструктор
 
@@ -67,7 +67,7 @@ namespace MessageBoxApp
 		/// form, Close also disposes it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void button1_Click(object sender, EventArgs e)
+		private void closeButton_Click(object sender, EventArgs e)
 		{
 			Close();
 		}
@@ -82,61 +82,61 @@ namespace MessageBoxApp
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InitializeComponent()
 		{
-			panel1 = new GradientPanel();
-			label2 = new System.Windows.Forms.Label();
-			label1 = new System.Windows.Forms.Label();
-			button1 = new System.Windows.Forms.Button();
-			panel1.SuspendLayout();
+			gradientPanel = new GradientPanel();
+			textLabel = new System.Windows.Forms.Label();
+			captionLabel = new System.Windows.Forms.Label();
+			closeButton = new System.Windows.Forms.Button();
+			gradientPanel.SuspendLayout();
 			SuspendLayout();
-			panel1.BeginColor = Color.White;
-			panel1.Controls.Add(label2);
-			panel1.Controls.Add(label1);
-			panel1.Controls.Add(button1);
-			panel1.UseAlternateGradient = false;
-			panel1.UseForwardDiagonal = true;
-			panel1.Dock = System.Windows.Forms.DockStyle.Fill;
-			panel1.EndColor = Color.FromArgb(157, 211, 252);
-			panel1.DrawForeBrush = true;
-			panel1.FillBackground = true;
-			panel1.Location = new Point(0, 0);
-			panel1.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14042);
-			panel1.UseBellShape = false;
-			panel1.Size = new Size(282, 154);
-			panel1.TabIndex = 0;
-			label2.Anchor = ((System.Windows.Forms.AnchorStyles)(((AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right));
-			label2.BackColor = System.Drawing.Color.Transparent;
-			label2.Location = new System.Drawing.Point(8, 32);
-			label2.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14058);
-			label2.Size = new System.Drawing.Size(268, 88);
-			label2.TabIndex = 2;
-			label2.Text = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14074);
-			label1.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-			label1.BackColor = System.Drawing.Color.Transparent;
-			label1.Font = new System.Drawing.Font(Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14240), 8.25f, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
-			label1.Location = new System.Drawing.Point(0, 8);
-			label1.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14284);
-			label1.Size = new Size(280, 16);
-			label1.TabIndex = 1;
-			label1.Text = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14300);
-			label1.TextAlign = System.Drawing.ContentAlignment.TopCenter;
-			button1.Anchor = ((System.Windows.Forms.AnchorStyles)((AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | AnchorStyles.Right));
-			button1.BackColor = SystemColors.Control;
-			button1.Location = new Point(200, 127);
-			button1.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14346);
-			button1.Size = new Size(75, 20);
-			button1.TabIndex = 0;
-			button1.Text = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14364);
-			button1.UseVisualStyleBackColor = false;
-			button1.Click += new EventHandler(button1_Click);
+			gradientPanel.BeginColor = Color.White;
+			gradientPanel.Controls.Add(textLabel);
+			gradientPanel.Controls.Add(captionLabel);
+			gradientPanel.Controls.Add(closeButton);
+			gradientPanel.UseAlternateGradient = false;
+			gradientPanel.UseForwardDiagonal = true;
+			gradientPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+			gradientPanel.EndColor = Color.FromArgb(157, 211, 252);
+			gradientPanel.DrawForeBrush = true;
+			gradientPanel.FillBackground = true;
+			gradientPanel.Location = new Point(0, 0);
+			gradientPanel.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14042);
+			gradientPanel.UseBellShape = false;
+			gradientPanel.Size = new Size(282, 154);
+			gradientPanel.TabIndex = 0;
+			textLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right));
+			textLabel.BackColor = System.Drawing.Color.Transparent;
+			textLabel.Location = new System.Drawing.Point(8, 32);
+			textLabel.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14058);
+			textLabel.Size = new System.Drawing.Size(268, 88);
+			textLabel.TabIndex = 2;
+			textLabel.Text = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14074);
+			captionLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			captionLabel.BackColor = System.Drawing.Color.Transparent;
+			captionLabel.Font = new System.Drawing.Font(Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14240), 8.25f, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+			captionLabel.Location = new System.Drawing.Point(0, 8);
+			captionLabel.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14284);
+			captionLabel.Size = new Size(280, 16);
+			captionLabel.TabIndex = 1;
+			captionLabel.Text = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14300);
+			captionLabel.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+			closeButton.Anchor = ((System.Windows.Forms.AnchorStyles)((AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | AnchorStyles.Right));
+			closeButton.BackColor = SystemColors.Control;
+			closeButton.Location = new Point(200, 127);
+			closeButton.Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14346);
+			closeButton.Size = new Size(75, 20);
+			closeButton.TabIndex = 0;
+			closeButton.Text = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14364);
+			closeButton.UseVisualStyleBackColor = false;
+			closeButton.Click += new EventHandler(closeButton_Click);
 			AutoScaleBaseSize = new Size(5, 13);
 			ClientSize = new Size(282, 154);
-			Controls.Add(panel1);
+			Controls.Add(gradientPanel);
 			FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			Name = Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(14372);
 			ShowIcon = false;
 			StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			TopMost = true;
-			panel1.ResumeLayout(false);
+			gradientPanel.ResumeLayout(false);
 			ResumeLayout(false);
 		}
 		#endregion
@@ -146,7 +146,7 @@ namespace MessageBoxApp
 		#region Поля, свойства методы формы (Текста внутри Window, Caption, Text) 
 
 		/// <summary>
-		/// Snag_Caption and MessageBoxCaption both read and write label1, so the heading set
+		/// Snag_Caption and MessageBoxCaption both read and write captionLabel, so the heading set
 		/// through one is visible through the other.
 		/// </summary>
 		public string Snag_Caption // Текст Caption
@@ -154,12 +154,12 @@ namespace MessageBoxApp
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return (string)GetControlText(label1);
+				return (string)GetControlText(captionLabel);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				SetControlText(label1, value);
+				SetControlText(captionLabel, value);
 			}
 		}
 
@@ -168,17 +168,17 @@ namespace MessageBoxApp
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return (string)GetControlText(label1);
+				return (string)GetControlText(captionLabel);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				SetControlText(label1, value);
+				SetControlText(captionLabel, value);
 			}
 		}
 
 		/// <summary>
-		/// Snag_Text and MessageBoxText are two names for the same label2 text, the message body
+		/// Snag_Text and MessageBoxText are two names for the same textLabel text, the message body
 		/// under the heading.
 		/// </summary>
 		public string Snag_Text // Текст формы
@@ -186,12 +186,12 @@ namespace MessageBoxApp
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return (string)GetControlText(label2);
+				return (string)GetControlText(textLabel);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				SetControlText(label2, value);
+				SetControlText(textLabel, value);
 			}
 		}
 
@@ -200,17 +200,17 @@ namespace MessageBoxApp
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return label2.Text;
+				return textLabel.Text;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				label2.Text = value;
+				textLabel.Text = value;
 			}
 		}
 
 		/// <summary>
-		/// Gradient_Begin and MessageBoxGradientBegin share panel1.BeginColor; Gradient_End and
+		/// Gradient_Begin and MessageBoxGradientBegin share gradientPanel.BeginColor; Gradient_End and
 		/// MessageBoxGradientEnd share EndColor.
 		/// </summary>
 		public System.Drawing.Color Gradient_Begin // Цвет градиента
@@ -218,12 +218,12 @@ namespace MessageBoxApp
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return GetPanelBeginColor(panel1);
+				return GetPanelBeginColor(gradientPanel);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				panel1.BeginColor = value;
+				gradientPanel.BeginColor = value;
 			}
 		}
 
@@ -232,12 +232,12 @@ namespace MessageBoxApp
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return GetPanelBeginColor(panel1);
+				return GetPanelBeginColor(gradientPanel);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				SetPanelBeginColor(panel1, value);
+				SetPanelBeginColor(gradientPanel, value);
 			}
 		}
 
@@ -246,12 +246,12 @@ namespace MessageBoxApp
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return GetPanelEndColor(panel1);
+				return GetPanelEndColor(gradientPanel);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				panel1.EndColor = value;
+				gradientPanel.EndColor = value;
 			}
 		}
 
@@ -260,12 +260,12 @@ namespace MessageBoxApp
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return panel1.EndColor;
+				return gradientPanel.EndColor;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				SetPanelEndColor(panel1, value);
+				SetPanelEndColor(gradientPanel, value);
 			}
 		}
 		#endregion
