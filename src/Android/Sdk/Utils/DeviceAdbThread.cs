@@ -55,10 +55,10 @@ namespace Android.Sdk.Utils
                     // device, so pending ids never collide per device.
                     SpinWait.SpinUntil(() =>
                     {
-                        var acs = Answers[addressPort];
+                        var pending = Answers[addressPort];
                         int id;
                         msg.Id = id = Rnd.Next();
-                        return !acs.ContainsKey(id);
+                        return !pending.ContainsKey(id);
                     });
 
                     // The answer slot must exist before the command is queued, because the worker
@@ -88,12 +88,12 @@ namespace Android.Sdk.Utils
             try
             {
                 var addressPort = (dev is null) ? null : dev.AddressPort;
-                var msg_task = Answers[addressPort];
+                var answers = Answers[addressPort];
 
-                var answer = msg_task[id];
+                var answer = answers[id];
                 answer.Event.WaitOne();
 
-                while (!msg_task.TryRemove(id, out answer))
+                while (!answers.TryRemove(id, out answer))
                     Thread.SpinWait(100);
 
                 answer.Event.Close();
@@ -138,18 +138,18 @@ namespace Android.Sdk.Utils
         /// Функция, с которой поток для очередей запускается.
         /// </summary>
         /// <param name="a">Адрес порта ADB</param>
-        private void InterruptableOperation(object a)
+        private void InterruptableOperation(object state)
         {
-            var th = a as string;
+            var addressPort = state as string;
 
-            if (th == null)
+            if (addressPort == null)
                 throw new ArgumentException();
 
             // The worker holds on to its own queue and answer map. After release, the next SendMsg
             // for this address creates new ones and a new thread.
-            var tasks = Tasks[th];
+            var tasks = Tasks[addressPort];
 
-            var answers = Answers[th];
+            var answers = Answers[addressPort];
 
             DateTime start = DateTime.Now;
 
@@ -157,26 +157,26 @@ namespace Android.Sdk.Utils
             {
                 Thread.Sleep(20);
 
-                if (tasks.TryDequeue(out AdbMessage msgf))
+                if (tasks.TryDequeue(out AdbMessage message))
                 {
-                    object res;
+                    object result;
 
                     try
                     {
-                        res = msgf.Action.Invoke();
+                        result = message.Action.Invoke();
                     }
                     catch (Exception e)
                     {
                         // A thrown exception becomes the command's result instead of stopping the
                         // worker.
-                        res = e;
+                        result = e;
                     }
 
-                    answers[msgf.Id].SetResult(res);
+                    answers[message.Id].SetResult(result);
 
                     start = DateTime.Now;
                 }
-                else if (DateTime.Now - start > new TimeSpan(0, 5, 0) && TryRelease(th))
+                else if (DateTime.Now - start > new TimeSpan(0, 5, 0) && TryRelease(addressPort))
                 {
                     return;
                 }

@@ -22,10 +22,10 @@ namespace ZenbeNor.AdditionalControls
             Rectangle filledRect = GetFilledRect(e);
             // Center line of the filled area; the extra 1 shifts it down, e.g. Y 10, Height 6
             // gives 14.
-            int num = filledRect.Y + filledRect.Height / 2 + 1;
-            int num2 = item.RangeTrackThickness / 2;
+            int centerY = filledRect.Y + filledRect.Height / 2 + 1;
+            int halfThickness = item.RangeTrackThickness / 2;
 
-            Rectangle rect = new Rectangle(filledRect.X, num - num2, filledRect.Width, item.RangeTrackThickness);
+            Rectangle rect = new Rectangle(filledRect.X, centerY - halfThickness, filledRect.Width, item.RangeTrackThickness);
             using (SolidBrush brush = new SolidBrush(item.RangeTrackColor))
             {
                 e.Graphics.FillRectangle(brush, rect);
@@ -33,7 +33,7 @@ namespace ZenbeNor.AdditionalControls
 
             // The lower band starts a fixed 12 pixels below the upper band's top, whatever the
             // thickness values are.
-            Rectangle rect_bottom = new Rectangle(filledRect.X, num - num2 + 12, filledRect.Width, item.RangeTrackThicknessBottom);
+            Rectangle rect_bottom = new Rectangle(filledRect.X, centerY - halfThickness + 12, filledRect.Width, item.RangeTrackThicknessBottom);
             using (SolidBrush brush_bottom = new SolidBrush(item.RangeTrackColorBottom))
             {
                 e.Graphics.FillRectangle(brush_bottom, rect_bottom);

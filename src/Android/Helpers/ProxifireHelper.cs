@@ -742,12 +742,11 @@ namespace Android.Helpers
 			// For a direct connection the id is nextProxyId, which is one past the last position
 			// in use. After a proxy is added here, that is its position plus one.
 			int targetProxyId = isDirect ? nextProxyId : proxyId;
-			bool flag = isSpecialEdition;
 			if (!System.Environment.Is64BitProcess)
 			{
-				return ConnectProxyfierX86(id, path, targetProxyId, flag);
+				return ConnectProxyfierX86(id, path, targetProxyId, isSpecialEdition);
 			}
-			return ConnectProxyfierX64(id, path, targetProxyId, flag);
+			return ConnectProxyfierX64(id, path, targetProxyId, isSpecialEdition);
 		}
 
 		static ProxifireHelper()

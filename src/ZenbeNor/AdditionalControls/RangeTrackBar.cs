@@ -35,45 +35,45 @@ namespace ZenbeNor.AdditionalControls
 
         public override void DrawThumb(TrackBarObjectInfoArgs e)
         {
-            RepositoryItemCustomRangeTrackBar obj = e.ViewInfo.Item as RepositoryItemCustomRangeTrackBar;
+            RepositoryItemCustomRangeTrackBar item = e.ViewInfo.Item as RepositoryItemCustomRangeTrackBar;
             // An empty colour turns the bands off completely, and only the stock thumbs are drawn.
-            if (obj.RangeTrackColor == Color.Empty)
+            if (item.RangeTrackColor == Color.Empty)
             {
                 base.DrawThumb(e);
                 return;
             }
             Rectangle filledRect = GetFilledRect(e);
             // Vertical centre of the filled area plus one pixel, e.g. Y=10, Height=20 gives 21.
-            int num = filledRect.Y + filledRect.Height / 2 + 1;
+            int centerY = filledRect.Y + filledRect.Height / 2 + 1;
             // Half the thickness centres the band, e.g. thickness 4 gives 2, so the band spans 19
             // to 23.
-            int num2 = obj.RangeTrackThickness / 2;
-            Rectangle rect = new Rectangle(filledRect.X, num - num2, filledRect.Width, obj.RangeTrackThickness);
-            SolidBrush val = new SolidBrush(obj.RangeTrackColor);
+            int halfThickness = item.RangeTrackThickness / 2;
+            Rectangle rect = new Rectangle(filledRect.X, centerY - halfThickness, filledRect.Width, item.RangeTrackThickness);
+            SolidBrush topBrush = new SolidBrush(item.RangeTrackColor);
             try
             {
-                e.Graphics.FillRectangle(val, rect);
+                e.Graphics.FillRectangle(topBrush, rect);
             }
             finally
             {
-                if (val != null)
+                if (topBrush != null)
                 {
-                    ((IDisposable)val).Dispose();
+                    topBrush.Dispose();
                 }
             }
             // The bottom band starts a fixed 12 pixels below the top band's top edge and uses its
             // own thickness and colour.
-            rect = new Rectangle(filledRect.X, num - num2 + 12, filledRect.Width, obj.RangeTrackThicknessBottom);
-            SolidBrush val2 = new SolidBrush(obj.RangeTrackColorBottom);
+            rect = new Rectangle(filledRect.X, centerY - halfThickness + 12, filledRect.Width, item.RangeTrackThicknessBottom);
+            SolidBrush bottomBrush = new SolidBrush(item.RangeTrackColorBottom);
             try
             {
-                e.Graphics.FillRectangle(val2, rect);
+                e.Graphics.FillRectangle(bottomBrush, rect);
             }
             finally
             {
-                if (val2 != null)
+                if (bottomBrush != null)
                 {
-                    ((IDisposable)val2).Dispose();
+                    bottomBrush.Dispose();
                 }
             }
             // Drawn last so the thumbs paint over both bands.

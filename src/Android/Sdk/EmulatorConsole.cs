@@ -35,27 +35,25 @@ namespace Android.Sdk
                 client.ReceiveTimeout = 1000;
                 client.Connect("127.0.0.1", Port);
 
-                string commandToSend = command;
-                string str2 = String.Format(@"{0}", commandToSend);
                 Stream stream = client.GetStream();
                 StreamWriter writer = new StreamWriter(stream);
                 StreamReader reader = new StreamReader(stream);
 
                 // The console prints a banner first. It is skipped up to the prompt so the reply
                 // read later holds only this command's output.
-                line = (string)reader.ReadLine();
-                for (; line != null && !line.Equals("> ") && !line.StartsWith(ADB.EndOfTextSymbol); )
+                line = reader.ReadLine();
+                while (line != null && !line.Equals("> ") && !line.StartsWith(ADB.EndOfTextSymbol))
                 {
-                    line = (string)reader.ReadLine();
+                    line = reader.ReadLine();
                 }
 
-                writer.WriteLine(str2);
+                writer.WriteLine(command);
                 writer.Flush();
 
                 // Lines are collected until the next prompt. If the stream ends first, whatever
                 // was read is returned.
-                line = (string)reader.ReadLine();
-                for (; line != null; )
+                line = reader.ReadLine();
+                while (line != null)
                 {
                     if (line.Equals("> ") || line.StartsWith(ADB.EndOfTextSymbol))
                     {
@@ -63,7 +61,7 @@ namespace Android.Sdk
                     }
                     sb.AppendLine(line);
 
-                    line = (string)reader.ReadLine();
+                    line = reader.ReadLine();
                 }
 
                 if (line != null && line.StartsWith(ADB.EndOfTextSymbol))

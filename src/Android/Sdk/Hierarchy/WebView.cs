@@ -1,7 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Global.CyneRex.Json;
+using Newtonsoft.Json;
 using NLog;
 using WebSocket4Net;
 

@@ -38,9 +38,9 @@ namespace ZenbeNor.AdditionalControls {
 			Rectangle rectangle = GetFilledRect(e);
 			// Top bar is centred one pixel below the track middle: Y=10, Height=20, thickness 4
 			// gives y=19 to 23.
-			int num = rectangle.Y + rectangle.Height / 2 + 1;
-			int num2 = repo.RangeTrackThickness / 2;
-			Rectangle rt = new Rectangle(rectangle.X, num - num2, rectangle.Width, repo.RangeTrackThickness);
+			int centerY = rectangle.Y + rectangle.Height / 2 + 1;
+			int halfThickness = repo.RangeTrackThickness / 2;
+			Rectangle rt = new Rectangle(rectangle.X, centerY - halfThickness, rectangle.Width, repo.RangeTrackThickness);
 			SolidBrush solidBrush = new SolidBrush(repo.RangeTrackColor);
 			try
 			{
@@ -53,7 +53,7 @@ namespace ZenbeNor.AdditionalControls {
 				}
 			}
 			// The bottom bar starts 12 pixels below the top bar, at y=31 in that example.
-			Rectangle rt2 = new Rectangle(rectangle.X, num - num2 + 12, rectangle.Width, repo.RangeTrackThicknessBottom);
+			Rectangle rt2 = new Rectangle(rectangle.X, centerY - halfThickness + 12, rectangle.Width, repo.RangeTrackThicknessBottom);
 			SolidBrush solidBrush2 = new SolidBrush(repo.RangeTrackColorBottom);
 			try
 			{

@@ -26,7 +26,7 @@ namespace Android.Sdk.BSTweak
             // Stays false on any error, such as an unreadable file or text other than
             // "true"/"false" (any case). A load error also gives false for the always-enabled
             // setting.
-            bool flag = false;
+            bool enabled = false;
 
             try
             {
@@ -35,15 +35,15 @@ namespace Android.Sdk.BSTweak
                 // Ищем нужный нам oem-параметр
                 var oem = (Xml.XmlElement)xmlDoc.GetElementsByTagName(name.ToString())[0];
                 // Если нашли - возвращаем его значение
-                if (oem != null) { flag = Convert.ToBoolean(oem.InnerText); }
-                else if (name == AlwaysEnabledOem) { flag = true; }
+                if (oem != null) { enabled = Convert.ToBoolean(oem.InnerText); }
+                else if (name == AlwaysEnabledOem) { enabled = true; }
             }
 
             catch (Exception ex)
             {
                 _log.Debug(ex, "Ошибочка в ReadOem");
             }
-            return flag;
+            return enabled;
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Android.Sdk.BSTweak
         /// <param name="name">Параметр BlueStacks согласно Constants.Oem</param>
         public static bool CheckOem(string name)
         {
-            bool flag = false;
+            bool found = false;
 
             try 
             { 
@@ -61,9 +61,9 @@ namespace Android.Sdk.BSTweak
                 // there is none.
                 var oem = (Xml.XmlElement)xmlDoc.GetElementsByTagName(name.ToString())[0];
                 // This reports presence only, so a setting stored as false still returns true.
-                flag = oem != null ? true : false;
+                found = oem != null;
                 // Если не нашли особый oem-параметр - считаем, что он есть
-                if (oem == null && name == AlwaysEnabledOem) { flag = true; }
+                if (oem == null && name == AlwaysEnabledOem) { found = true; }
             }
 
             catch (Exception ex)
@@ -71,7 +71,7 @@ namespace Android.Sdk.BSTweak
                 _log.Debug(ex, "Ошибочка в CheckOem");
             }
 
-            return flag;
+            return found;
         }
 
         /// <summary>

@@ -82,17 +82,17 @@ namespace Android.Utils
 		public bool ValueExists(string keyName, string valueName)
 		{
 			// получаем ассоц. массив для данного ключа
-			Hashtable tmp = (Hashtable) keyPairs[keyName];
+			Hashtable section = (Hashtable) keyPairs[keyName];
 
 			// The indexer returns null for an absent section, so null means the section is
 			// missing.
-			if (tmp == null)
+			if (section == null)
 			{
 				throw new KeyDoesntExistException();
 			}
 
 			// проверяем есть ли заданный параметр в данном массиве
-			return (tmp.Contains(valueName));
+			return (section.Contains(valueName));
 		}
 
 		// Метод ValueExists()
@@ -108,11 +108,11 @@ namespace Android.Utils
 		{
 			// A section must already exist through AddKey or loading; this method never creates
 			// one.
-			Hashtable tmp = (Hashtable) keyPairs[key];
+			Hashtable section = (Hashtable) keyPairs[key];
 
-			if (tmp != null)
+			if (section != null)
 			{
-				tmp[valueName] = value;
+				section[valueName] = value;
 			}
 			else
 			{
@@ -131,11 +131,11 @@ namespace Android.Utils
 		// Добавить ключ
 		public void AddKey(string newKey)
 		{
-			Hashtable tmp = new Hashtable();
+			Hashtable section = new Hashtable();
 
 			// Replaces an existing section with an empty one, dropping its values, which is why
 			// loadData checks ContainsKey before calling this.
-			keyPairs[newKey] = tmp;
+			keyPairs[newKey] = section;
 		}
 
 		// Сохранить данные в INI-файле
@@ -162,10 +162,10 @@ namespace Android.Utils
 				sw.WriteLine("[{0}]", enumerate.Key);
 
 				// Получаем данные ассоц. массива для текущего ключа
-				Hashtable tmp = (Hashtable) enumerate.Value;
+				Hashtable section = (Hashtable) enumerate.Value;
 
 				// Запускаем перечислитель на новое перечисление
-				IDictionaryEnumerator enumData = tmp.GetEnumerator();
+				IDictionaryEnumerator enumData = section.GetEnumerator();
 
 				while (enumData.MoveNext())
 				{
@@ -183,7 +183,7 @@ namespace Android.Utils
 			StreamReader sr = new StreamReader(path);
 
 			// Переменная для хранения очередной считанной строки
-			string l, sectionName, tmp1, tmp2;
+			string line, sectionName, valueName, value;
 
 			// Ассоц. массив текущего раздела
 			Hashtable currentSection = null;
@@ -193,13 +193,13 @@ namespace Android.Utils
 
 			// Pairs before the first header go to globals. Once a header is seen, every later pair
 			// goes to the latest section, because currentSection is never reset.
-			while ((l = sr.ReadLine()) != null)
+			while ((line = sr.ReadLine()) != null)
 			{
 				// Индекс на текущий символ в строке, равен 0
 				currentPos = 0;
 
 				// Пропускаем пробелы в начале строки
-				while (l.Length > currentPos && char.IsWhiteSpace(l, currentPos))
+				while (line.Length > currentPos && char.IsWhiteSpace(line, currentPos))
 				{
 					// Leading whitespace is skipped so that indented pairs, headers and ';'
 					// comments are still recognised.
@@ -207,21 +207,21 @@ namespace Android.Utils
 				}
 
 				// пропускаем пустые строки и комментарии
-				if (l.Length <= currentPos || l[currentPos] == ';')
+				if (line.Length <= currentPos || line[currentPos] == ';')
 					continue;
 
 				// Если установленный символ равен [
-				if (l[currentPos] == '[')
+				if (line[currentPos] == '[')
 				{
 					// The name runs to the first ']' and is trimmed, so "[ a ]" gives "a".
-					endPos = l.IndexOf(']', currentPos);
+					endPos = line.IndexOf(']', currentPos);
 
 					// выбрасываем исключение, если не найден разделитель
 					if (endPos == -1)
 						throw new InvalidInputException();
 
 					// Получаем раздел, убираем все пробелы по краям
-					sectionName = l.Substring(currentPos + 1, endPos - currentPos - 1).Trim();
+					sectionName = line.Substring(currentPos + 1, endPos - currentPos - 1).Trim();
 
 					// если раздела еще нет в keyPairs, то создаем новый
 					if (!keyPairs.ContainsKey(sectionName))
@@ -239,11 +239,11 @@ namespace Android.Utils
 						// The do-while first steps past ']' and then skips whitespace.
 						endPos++;
 					}
-					while (l.Length > endPos && char.IsWhiteSpace(l, endPos));
+					while (line.Length > endPos && char.IsWhiteSpace(line, endPos));
 
 					// Only a ';' comment may follow the header, so "[a] ; x" is accepted and "[a]
 					// b" throws.
-					if (l.Length > endPos && l[endPos] != ';')
+					if (line.Length > endPos && line[endPos] != ';')
 						throw new InvalidInputException();
 
 					// переходим на новую строку и продолжаем работу цикла
@@ -251,34 +251,34 @@ namespace Android.Utils
 				}
 
 				// Если строка не является разделом, то находим индекс равно
-				endPos = l.IndexOf('=', currentPos);
+				endPos = line.IndexOf('=', currentPos);
 
 				// если его нет, выбросить исключение
 				if (endPos == -1)
 					throw new InvalidInputException();
 
 				// получаем строку от текущей позиции и до символа равно, убираем все пробелы по краям
-				tmp1 = l.Substring(currentPos, endPos - currentPos).Trim();
+				valueName = line.Substring(currentPos, endPos - currentPos).Trim();
 
 				// ищем начало комментария после символа равно
-				commentPos = l.IndexOf(';', endPos + 1);
+				commentPos = line.IndexOf(';', endPos + 1);
 
 				// получаем значение после символа равно до комментария или конца строки, убираем все пробелы по краям
 				if (commentPos == -1)
-					tmp2 = l.Substring(endPos + 1).Trim();
+					value = line.Substring(endPos + 1).Trim();
 				else
-					tmp2 = l.Substring(endPos + 1, commentPos - (endPos + 1)).Trim();
+					value = line.Substring(endPos + 1, commentPos - (endPos + 1)).Trim();
 
 				// Если данные относятся к разделам
 				if (currentSection != null)
 				{
 					// добавляем данные в Hashtable раздела
-					currentSection[tmp1] = tmp2;
+					currentSection[valueName] = value;
 				}
 				else
 				{
 					// добавляем данные в глобальный Hashtable
-					globals[tmp1] = tmp2;
+					globals[valueName] = value;
 				}
 			}
 

@@ -1,5 +1,5 @@
 using Android.Sdk.Extensions;
-using Global.CyneRex.Json.Linq;
+using Newtonsoft.Json.Linq;
 using NLog;
 using System;
 using System.Collections.Generic;
@@ -44,11 +44,11 @@ namespace Android.Sdk.Hierarchy
                     streamWriter.Write("VIEW INFO " + ((win == null) ? (-1).ToString("X8") : win.Id));
                     streamWriter.WriteLine();
                     streamWriter.Flush();
-                    byte[] array = new byte[tcpClient.ReceiveBufferSize];
-                    int num;
-                    while ((num = tcpClient.Client.Receive(array)) > 0)
+                    byte[] buffer = new byte[tcpClient.ReceiveBufferSize];
+                    int received;
+                    while ((received = tcpClient.Client.Receive(buffer)) > 0)
                     {
-                        sb.Append(Encoding.UTF8.GetString(array, 0, num));
+                        sb.Append(Encoding.UTF8.GetString(buffer, 0, received));
                     }
                 }
                 text = sb.ToString().Trim();
@@ -56,49 +56,49 @@ namespace Android.Sdk.Hierarchy
                 {
                     // Only the last 50 characters are logged, so for 120 characters it starts at
                     // index 70.
-                    int num2 = ((text.Length > 50) ? (text.Length - 50) : 0);
-                    logger.Debug("Bad layers:\n{0}", text.Substring(num2));
+                    int tailStart = ((text.Length > 50) ? (text.Length - 50) : 0);
+                    logger.Debug("Bad layers:\n{0}", text.Substring(tailStart));
                     throw new Exception("Invalid or binary layers data!");
                 }
                 Stack<ElementHierarchy> splitViewParentsStack = new Stack<ElementHierarchy>();
                 ElementHierarchy element = null;
-                // num3 holds the previous line's indentation; int.MaxValue keeps the first line
+                // previousDepth holds the previous line's indentation; int.MaxValue keeps the first line
                 // from pushing a parent.
-                int num3 = int.MaxValue;
+                int previousDepth = int.MaxValue;
                 Dictionary<string, string> webViewPaths = readWebSocket ? GetUiPath(dev.WebViewLocalPort) : null;
                 int id = 1;
-                string[] array2 = text.Split(AdbExtensions.NewLineSeparator, StringSplitOptions.RemoveEmptyEntries);
+                string[] lines = text.Split(AdbExtensions.NewLineSeparator, StringSplitOptions.RemoveEmptyEntries);
                 // The last entry holds the DONE. terminator checked above, so the loop stops
                 // before it.
-                for (int i = 0; i < array2.Length - 1; i++)
+                for (int i = 0; i < lines.Length - 1; i++)
                 {
-                    string text2 = array2[i];
-                    if ("DONE.".Equals(text2, StringComparison.OrdinalIgnoreCase))
+                    string line = lines[i];
+                    if ("DONE.".Equals(line, StringComparison.OrdinalIgnoreCase))
                     {
                         break;
                     }
-                    int numberOfLeadingSpaces = GetNumberOfLeadingSpaces(text2);
+                    int numberOfLeadingSpaces = GetNumberOfLeadingSpaces(line);
                     // Each leading space is one level. A deeper line makes the previous element
                     // its parent, a shallower one pops one parent per space (depth 3 to 1 pops
                     // two), and equal depth keeps the same parent.
-                    if (num3 < numberOfLeadingSpaces)
+                    if (previousDepth < numberOfLeadingSpaces)
                     {
                         splitViewParentsStack.Push(element);
                     }
                     else if (splitViewParentsStack.Count != 0)
                     {
-                        int num4 = num3 - numberOfLeadingSpaces;
-                        for (int j = 0; j < num4; j++)
+                        int levelsUp = previousDepth - numberOfLeadingSpaces;
+                        for (int j = 0; j < levelsUp; j++)
                         {
                             splitViewParentsStack.Pop();
                         }
                     }
-                    num3 = numberOfLeadingSpaces;
-                    text2 = text2.Trim();
+                    previousDepth = numberOfLeadingSpaces;
+                    line = line.Trim();
                     // The name ends at the first space. A line without one makes Substring throw
                     // and ends the whole load.
-                    int num5 = text2.IndexOf(' ');
-                    element = new ElementHierarchy(text2.Substring(0, num5), text2.Substring(num5 + 1))
+                    int nameEnd = line.IndexOf(' ');
+                    element = new ElementHierarchy(line.Substring(0, nameEnd), line.Substring(nameEnd + 1))
                     {
                         ElementId = id++,
                     };
@@ -164,8 +164,8 @@ namespace Android.Sdk.Hierarchy
                 {
                     break;
                 }
-                string[] array = text.Split(' ');
-                result.Add(new Window(array[1], array[0]));
+                string[] fields = text.Split(' ');
+                result.Add(new Window(fields[1], fields[0]));
             }
             return result;
         }
@@ -248,14 +248,14 @@ namespace Android.Sdk.Hierarchy
 
         private Dictionary<string, string> GetUiPath(int port)
         {
-            JArray obj;
+            JArray paths;
             try
             {
                 var httpWebRequest = WebRequest.Create($"http://127.0.0.1:{port}/uiPaths") as HttpWebRequest;
                 httpWebRequest.Method = "GET";
                 var streamReader = new StreamReader(httpWebRequest.GetResponse().GetResponseStream());
                 var text = streamReader.ReadToEnd();
-                obj = Global.CyneRex.Json.JsonConvert.DeserializeObject(text) as JArray;
+                paths = Newtonsoft.Json.JsonConvert.DeserializeObject(text) as JArray;
             }
             catch (Exception exception)
             {
@@ -264,20 +264,20 @@ namespace Android.Sdk.Hierarchy
             }
             // A null result, whether from a failure or from an empty array, makes LoadLayers skip
             // web merging.
-            if (obj == null || obj.Count == 0)
+            if (paths == null || paths.Count == 0)
             {
                 return null;
             }
             var dictionary = new Dictionary<string, string>();
-            foreach (var item in obj)
+            foreach (var item in paths)
             {
-                var text2 = item.Value<string>("path");
-                var text3 = item.Value<string>("url");
+                var path = item.Value<string>("path");
+                var url = item.Value<string>("url");
                 // Entries without both a path and a url are dropped, and for a repeated path the
                 // first url wins.
-                if (!string.IsNullOrEmpty(text2) && !string.IsNullOrEmpty(text3) && !dictionary.ContainsKey(text2))
+                if (!string.IsNullOrEmpty(path) && !string.IsNullOrEmpty(url) && !dictionary.ContainsKey(path))
                 {
-                    dictionary.Add(text2, text3);
+                    dictionary.Add(path, url);
                 }
             }
             return dictionary;
