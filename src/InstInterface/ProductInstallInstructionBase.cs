@@ -104,10 +104,8 @@ namespace InstInterface
             {
                 ProductDescription descr = this.ProductDescription;
 
-                string path = String.Format(@"{0}\{1} {2} {3}",
+                return String.Format(@"{0}\{1} {2} {3}",
                         InstructionProcessor.InstallPath, descr.Locale, descr.Name, descr.Version);
-
-                return path;
             }
         }
 
@@ -195,12 +193,10 @@ namespace InstInterface
             byte[] byteBuffer = Convert.FromBase64String(base64String);
             // The stream stays open: the image reads from it for as long as it lives.
             MemoryStream memoryStream = new MemoryStream(byteBuffer, 0, byteBuffer.Length);
-            {
-                // The stream wraps byteBuffer, so this write copies the bytes onto themselves and
-                // leaves the position at the end. Image.FromStream reads from the stream as given.
-                memoryStream.Write(byteBuffer, 0, byteBuffer.Length);
-                return Image.FromStream(memoryStream, true);
-            }
+            // The stream wraps byteBuffer, so this write copies the bytes onto themselves and
+            // leaves the position at the end. Image.FromStream reads from the stream as given.
+            memoryStream.Write(byteBuffer, 0, byteBuffer.Length);
+            return Image.FromStream(memoryStream, true);
         }
 
         public ProductInstructionStatusEnum Status
@@ -236,26 +232,23 @@ namespace InstInterface
             }
             else if (this.Status == ProductInstructionStatusEnum.Update)
             {
-                if (this.Status == ProductInstructionStatusEnum.Update)
+                // For the old layout, the "<Name>\<Name> " segment is removed from the
+                // previous InstallDir, which leaves the parent path as the install root.
+                if (this.UpdatedProduct.OldInstallStyle)
                 {
-                    // For the old layout, the "<Name>\<Name> " segment is removed from the
-                    // previous InstallDir, which leaves the parent path as the install root.
-                    if (this.UpdatedProduct.OldInstallStyle)
+                    this.InstructionProcessor.InstallPath = 
+                        this.UpdatedProduct.InstallDir.Replace(String.Format("{0}\\{0} ", this.UpdatedProduct.Name), "");
+                }
+                else
+                {
+                    // An install path given for a silent install takes precedence, so the old
+                    // path is not derived.
+                    if (String.IsNullOrEmpty(SilentInstallerService.InputInstallPath))
                     {
-                        this.InstructionProcessor.InstallPath = 
-                            this.UpdatedProduct.InstallDir.Replace(String.Format("{0}\\{0} ", this.UpdatedProduct.Name), "");
-                    }
-                    else
-                    {
-                        // An install path given for a silent install takes precedence, so the old
-                        // path is not derived.
-                        if (String.IsNullOrEmpty(SilentInstallerService.InputInstallPath))
-                        {
-                            //set install path for ready check in overrideble do method.
-                            //remove App and version folder to get path as default installation path
-                            var oldPath = this.UpdatedProduct.InstallDir.Split(new string[] { "\\" }, StringSplitOptions.RemoveEmptyEntries);
-                            this.InstructionProcessor.InstallPath = string.Join("\\", oldPath, 0, oldPath.Length - 3);
-                        }
+                        //set install path for ready check in overrideble do method.
+                        //remove App and version folder to get path as default installation path
+                        var oldPath = this.UpdatedProduct.InstallDir.Split(new string[] { "\\" }, StringSplitOptions.RemoveEmptyEntries);
+                        this.InstructionProcessor.InstallPath = string.Join("\\", oldPath, 0, oldPath.Length - 3);
                     }
                 }
                 this.actions.AddRange(this.UpdateActions());
@@ -366,7 +359,6 @@ namespace InstInterface
             this.InstructionProcessor.ReportProgress("Процесс закончен", 100, true);
             System.Threading.Thread.Sleep(1000);
             this.InstructionProcessor.InstallProcessDone(true);
-            return;
         }
 
         /// <summary>
@@ -428,12 +420,12 @@ namespace InstInterface
                 try
                 {
                     Logger.Write("Uninstall from data folder. CommonAppData path  - " + ProductAppDataPath);
-                    string d = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+                    string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                     // Skipped when ProductAppDataPath is empty, because otherwise Path.Combine
                     // would point at the whole roaming ApplicationData folder.
                     if (!string.IsNullOrEmpty(ProductAppDataPath))
                     {
-                        Directory.Delete(Path.Combine(d, ProductAppDataPath), true);
+                        Directory.Delete(Path.Combine(appData, ProductAppDataPath), true);
                         Logger.Write("Uninstall from data folder. Remove folder successfuly");
                     }
                 }

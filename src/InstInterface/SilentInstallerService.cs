@@ -32,7 +32,7 @@ namespace InstInterface
         /// A sale ID is five groups of five hex digits joined by hyphens, e.g.
         /// "0a1b2-c3d4e-5f6a7-b8c9d-e0f1a".
         /// </summary>
-        private static readonly Regex regex = new Regex(@"\b[0-9a-fA-F]{5}[-][0-9a-fA-F]{5}[-][0-9a-fA-F]{5}[-][0-9a-fA-F]{5}[-][0-9a-fA-F]{5}\b", RegexOptions.Compiled);
+        private static readonly Regex saleIdPattern = new Regex(@"\b[0-9a-fA-F]{5}[-][0-9a-fA-F]{5}[-][0-9a-fA-F]{5}[-][0-9a-fA-F]{5}[-][0-9a-fA-F]{5}\b", RegexOptions.Compiled);
 
         public static bool IsSilentMode
         {
@@ -246,7 +246,7 @@ namespace InstInterface
                     case SilentInstallationType.UpdateByVersion:
                         // An unparsable version is fatal, so the process exits at once instead of
                         // showing a message box.
-                        if (!Version.TryParse(UpdatingVersion, out Version res))
+                        if (!Version.TryParse(UpdatingVersion, out _))
                         {
                             ExitWithError("Description of error: Can't update product by empty or invalid version input, please input correct version", true);
                         }
@@ -255,7 +255,7 @@ namespace InstInterface
 
                 if (!string.IsNullOrEmpty(SaleID))
                 {
-                    if (!regex.IsMatch(SaleID))
+                    if (!saleIdPattern.IsMatch(SaleID))
                     {
                         Logger.WriteE("Sale ID ignored, it doesn't match the pattern: " + SaleID);
                         SaleID = string.Empty;

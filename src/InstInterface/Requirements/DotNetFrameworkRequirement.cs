@@ -216,7 +216,7 @@ namespace InstInterface.Requirements
             }
             // A folder of its own under the temp path. The finally block deletes it recursively.
             string tempPath = String.Format(@"{0}\_tempdotnetrequirement", Path.GetTempPath());
-            if (Directory.Exists(@tempPath) == false)
+            if (Directory.Exists(tempPath) == false)
             {
                 Directory.CreateDirectory(tempPath);
             }
@@ -289,9 +289,9 @@ namespace InstInterface.Requirements
                 {
                     // This runs on every path except the early NoAddSoftware return, including
                     // after a successful check.
-                    if (Directory.Exists(@tempPath))
+                    if (Directory.Exists(tempPath))
                     {
-                        Directory.Delete(@tempPath, true);
+                        Directory.Delete(tempPath, true);
                     }
                 }
                 catch (Exception e)
