@@ -269,152 +269,152 @@ namespace MessageBoxApp
 			}
 		}
 		#endregion
-		internal static object GetControlText(object e)
+		internal static object GetControlText(object target)
 		{
-			return ((Control)e).Text;
+			return ((Control)target).Text;
 		}
 		/// <summary>
 		/// A null value is accepted, but a non-string value throws InvalidCastException.
 		/// </summary>
-		internal static void SetControlText(object e, object o)
+		internal static void SetControlText(object target, object value)
 		{
-			((Control)e).Text = (string)o;
+			((Control)target).Text = (string)value;
 		}
-		internal static Color GetPanelBeginColor(object e)
+		internal static Color GetPanelBeginColor(object target)
 		{
-			return ((GradientPanel)e).BeginColor;
+			return ((GradientPanel)target).BeginColor;
 		}
-		internal static void SetPanelBeginColor(object e, Color o)
+		internal static void SetPanelBeginColor(object target, Color value)
 		{
-			((GradientPanel)e).BeginColor = o;
+			((GradientPanel)target).BeginColor = value;
 		}
-		internal static Color GetPanelEndColor(object e)
+		internal static Color GetPanelEndColor(object target)
 		{
-			return ((GradientPanel)e).EndColor;
+			return ((GradientPanel)target).EndColor;
 		}
-		internal static void SetPanelEndColor(object e, Color o)
+		internal static void SetPanelEndColor(object target, Color value)
 		{
-			((GradientPanel)e).EndColor = o;
+			((GradientPanel)target).EndColor = value;
 		}
 		internal static void EnableVisualStyles()
 		{
 			App.Bootstrap.AppBootstrap.PrepareRuntime();
 		}
-		internal static void DisposeContainer(object e)
+		internal static void DisposeContainer(object target)
 		{
-			((IDisposable)e).Dispose();
+			((IDisposable)target).Dispose();
 		}
-		internal static void SuspendPanelLayout(object e)
+		internal static void SuspendPanelLayout(object target)
 		{
-			((Control)e).SuspendLayout();
+			((Control)target).SuspendLayout();
 		}
-		internal static void SuspendFormLayout(object e)
+		internal static void SuspendFormLayout(object target)
 		{
-			((Control)e).SuspendLayout();
+			((Control)target).SuspendLayout();
 		}
 		internal static Color GetWhiteColor()
 		{
 			return System.Drawing.Color.White;
 		}
-		internal static object GetControls(object e)
+		internal static object GetControls(object target)
 		{
-			return ((Control)e).Controls;
+			return ((Control)target).Controls;
 		}
-		internal static void AddControl(object e, object o)
+		internal static void AddControl(object target, object value)
 		{
-			((Control.ControlCollection)e).Add((Control)o);
+			((Control.ControlCollection)target).Add((Control)value);
 		}
-		internal static void SetPanelUseForwardDiagonal(object e, bool o)
+		internal static void SetPanelUseForwardDiagonal(object target, bool value)
 		{
-			((GradientPanel)e).UseForwardDiagonal = o;
+			((GradientPanel)target).UseForwardDiagonal = value;
 		}
-		internal static void SetDock(object e, DockStyle o)
+		internal static void SetDock(object target, DockStyle value)
 		{
-			((Control)e).Dock = o;
+			((Control)target).Dock = value;
 		}
-		internal static Color ColorFromRgb(int e, int o, int s)
+		internal static Color ColorFromRgb(int red, int green, int blue)
 		{
-			return Color.FromArgb(e, o, s);
+			return Color.FromArgb(red, green, blue);
 		}
-		internal static void SetPanelDrawForeBrush(object e, bool o)
+		internal static void SetPanelDrawForeBrush(object target, bool value)
 		{
-			((GradientPanel)e).DrawForeBrush = o;
+			((GradientPanel)target).DrawForeBrush = value;
 		}
-		internal static void SetPanelFillBackground(object e, bool o)
+		internal static void SetPanelFillBackground(object target, bool value)
 		{
-			((GradientPanel)e).FillBackground = o;
+			((GradientPanel)target).FillBackground = value;
 		}
-		internal static void SetLocation(object e, Point o)
+		internal static void SetLocation(object target, Point value)
 		{
-			((Control)e).Location = o;
+			((Control)target).Location = value;
 		}
-		internal static void SetControlName(object e, object o)
+		internal static void SetControlName(object target, object value)
 		{
-			((Control)e).Name = (string)o;
+			((Control)target).Name = (string)value;
 		}
-		internal static void SetSize(object e, Size o)
+		internal static void SetSize(object target, Size value)
 		{
-			((Control)e).Size = o;
+			((Control)target).Size = value;
 		}
-		internal static void SetTabIndex(object e, int o)
+		internal static void SetTabIndex(object target, int value)
 		{
-			((Control)e).TabIndex = o;
+			((Control)target).TabIndex = value;
 		}
-		internal static void SetBackColor(object e, Color o)
+		internal static void SetBackColor(object target, Color value)
 		{
-			((Control)e).BackColor = o;
+			((Control)target).BackColor = value;
 		}
-		internal static object GetResourceString(int e)
+		internal static object GetResourceString(int id)
 		{
-			return Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(e);
+			return Cryptography.Resources.EmbeddedResourceLoader.DecryptResourceString(id);
 		}
-		internal static void SetAnchor(object e, AnchorStyles o)
+		internal static void SetAnchor(object target, AnchorStyles value)
 		{
-			((Control)e).Anchor = o;
+			((Control)target).Anchor = value;
 		}
-		internal static void SetFont(object e, object o)
+		internal static void SetFont(object target, object value)
 		{
-			((Control)e).Font = (Font)o;
+			((Control)target).Font = (Font)value;
 		}
 		internal static Color GetDefaultControlColor()
 		{
 			return System.Drawing.SystemColors.Control;
 		}
-		internal static void SetUseVisualStyleBackColor(object e, bool o)
+		internal static void SetUseVisualStyleBackColor(object target, bool value)
 		{
-			((ButtonBase)e).UseVisualStyleBackColor = o;
+			((ButtonBase)target).UseVisualStyleBackColor = value;
 		}
-		internal static void AddClickHandler(object e, object o)
+		internal static void AddClickHandler(object target, object value)
 		{
-			((Control)e).Click += (EventHandler)o;
+			((Control)target).Click += (EventHandler)value;
 		}
-		internal static void SetAutoScaleBaseSize(object e, Size o)
+		internal static void SetAutoScaleBaseSize(object target, Size value)
 		{
-			((Form)e).AutoScaleBaseSize = o;
+			((Form)target).AutoScaleBaseSize = value;
 		}
-		internal static void SetClientSize(object e, Size o)
+		internal static void SetClientSize(object target, Size value)
 		{
-			((Form)e).ClientSize = o;
+			((Form)target).ClientSize = value;
 		}
-		internal static void SetFormBorderStyle(object e, FormBorderStyle o)
+		internal static void SetFormBorderStyle(object target, FormBorderStyle value)
 		{
-			((Form)e).FormBorderStyle = o;
+			((Form)target).FormBorderStyle = value;
 		}
-		internal static void SetFormName(object e, object o)
+		internal static void SetFormName(object target, object value)
 		{
-			((Control)e).Name = (string)o;
+			((Control)target).Name = (string)value;
 		}
-		internal static void SetShowIcon(object e, bool o)
+		internal static void SetShowIcon(object target, bool value)
 		{
-			((Form)e).ShowIcon = o;
+			((Form)target).ShowIcon = value;
 		}
-		internal static void SetStartPosition(object e, FormStartPosition o)
+		internal static void SetStartPosition(object target, FormStartPosition value)
 		{
-			((Form)e).StartPosition = o;
+			((Form)target).StartPosition = value;
 		}
-		internal static void ResumeControlLayout(object e, bool o)
+		internal static void ResumeControlLayout(object target, bool value)
 		{
-			((Control)e).ResumeLayout(o);
+			((Control)target).ResumeLayout(value);
 		}
 		internal static void InitializeRuntime()
 		{
@@ -646,37 +646,37 @@ namespace MessageBoxApp
 			{
 				EmbeddedResources.ResourceResolver.Register();
 			}
-			internal static void InvalidateControl(object e)
+			internal static void InvalidateControl(object target)
 			{
-				((Control)e).Invalidate();
+				((Control)target).Invalidate();
 			}
-			internal static void SetControlStyle(object e, ControlStyles o, bool s)
+			internal static void SetControlStyle(object target, ControlStyles style, bool enabled)
 			{
-				((GradientPanel)e).SetStyle(o, s);
+				((GradientPanel)target).SetStyle(style, enabled);
 			}
 			internal static System.Drawing.Color GetActiveCaptionColor()
 			{
 				return System.Drawing.SystemColors.ActiveCaption;
 			}
-			internal static int GetControlWidth(object e)
+			internal static int GetControlWidth(object target)
 			{
-				return ((Control)e).Width;
+				return ((Control)target).Width;
 			}
-			internal static int GetControlHeight(object e)
+			internal static int GetControlHeight(object target)
 			{
-				return ((Control)e).Height;
+				return ((Control)target).Height;
 			}
-			internal static object GetGraphics(object e)
+			internal static object GetGraphics(object target)
 			{
-				return ((PaintEventArgs)e).Graphics;
+				return ((PaintEventArgs)target).Graphics;
 			}
-			internal static void FillGraphicsRectangle(object e, object o, Rectangle s)
+			internal static void FillGraphicsRectangle(object graphics, object brush, Rectangle rectangle)
 			{
-				((Graphics)e).FillRectangle((Brush)o, s);
+				((Graphics)graphics).FillRectangle((Brush)brush, rectangle);
 			}
-			internal static void ApplySigmaBellShape(object e, float o)
+			internal static void ApplySigmaBellShape(object target, float value)
 			{
-				((LinearGradientBrush)e).SetSigmaBellShape(o);
+				((LinearGradientBrush)target).SetSigmaBellShape(value);
 			}
 			#region Статический конструктор
 			/// <summary>
