@@ -50,30 +50,30 @@ namespace CyneRex.ProjectMaker.Controls.ProjectEditor.ProjectBar
         {
             // Left-aligns the menu with the owner but keeps it inside the working area of the
             // screen that contains the owner's top-left corner.
-            int a;
-            Rectangle b;
-            Rectangle c;
+            int x;
+            Rectangle workingArea;
+            Rectangle ownerBounds;
 
-            c = this.OwnerScreenBounds;
-            a = c.X;
+            ownerBounds = this.OwnerScreenBounds;
+            x = ownerBounds.X;
 
-            b = Screen.GetWorkingArea(c.Location);
+            workingArea = Screen.GetWorkingArea(ownerBounds.Location);
 
             // An owner starting left of the working area snaps the menu to the area's left edge.
-            if (a >= b.X)
+            if (x >= workingArea.X)
             {
-                if ((a + ((this.SubControl.Parent)).Width) > b.Right)
+                if ((x + ((this.SubControl.Parent)).Width) > workingArea.Right)
                 {
                     // If the menu would overflow on the right, it is aligned to the right edge
                     // instead. For example, with a right edge at 1920, a width of 300 and an owner
                     // at 1800, X becomes 1620.
-                    return (b.Right - (this.SubControl.Parent.Width));
+                    return (workingArea.Right - (this.SubControl.Parent.Width));
                 }
 
-                return a;
+                return x;
             }
 
-            return b.X;
+            return workingArea.X;
         }
 
         #endregion

@@ -23,64 +23,63 @@ namespace CyneRex.ProjectMaker.ProjectEditorModel.Diagram.CustomTools
         /// press point is offset by the origin scaled by magnification. Outside a drag, the point
         /// is returned unchanged.
         /// </summary>
-        private PointF DownPoint(PointF a)
+        private PointF DownPoint(PointF point)
         {
-            PointF b;
-            PointF F, d, f;
-            float c;
-            Rectangle e;
-            float g;
-            float g_;
-            float j;
-            float k;
+            PointF result;
+            PointF location, origin;
+            float scale;
+            Rectangle client;
+            float left;
+            float right;
+            float top;
+            float bottom;
 
-            b = a;
+            result = point;
             if (InAction)
             {
-                F = a;
-                d = downLocation;
-                f = downOrigin;
-                c = Diagram.Magnification / 100f;
-                e = Diagram.View.ClientRectangle;
-                g = d.X + f.X * c - (e.Width / 2);
-                g_ = d.X + f.X * c + (e.Width / 2);
-                j = d.Y + f.Y * c - (e.Height / 2);
-                k = d.Y + f.Y * c + (e.Height / 2);
+                location = downLocation;
+                origin = downOrigin;
+                scale = Diagram.Magnification / 100f;
+                client = Diagram.View.ClientRectangle;
+                left = location.X + origin.X * scale - (client.Width / 2);
+                right = location.X + origin.X * scale + (client.Width / 2);
+                top = location.Y + origin.Y * scale - (client.Height / 2);
+                bottom = location.Y + origin.Y * scale + (client.Height / 2);
                 // A zero-width client area makes the bounds equal, so the press location is used
                 // instead.
-                if (g < g_)
+                if (left < right)
                 {
-                    if (F.X < g)
+                    if (point.X < left)
                     {
-                        b.X = g;
+                        result.X = left;
                     }
-                    else if (F.X > g_)
+                    else if (point.X > right)
                     {
-                        b.X = g_;
-                    }
-                }
-                else
-                {
-                    b.X = d.X;
-                }
-                if (j < k)
-                {
-                    if (F.Y < j)
-                    {
-                        b.Y = j;
-                    }
-                    else if (F.Y > k)
-                    {
-                        b.Y = k;
+                        result.X = right;
                     }
                 }
                 else
                 {
-                    b.Y = d.Y;
+                    result.X = location.X;
+                }
+                if (top < bottom)
+                {
+                    if (point.Y < top)
+                    {
+                        result.Y = top;
+                    }
+                    else if (point.Y > bottom)
+                    {
+                        result.Y = bottom;
+                    }
+                }
+                else
+                {
+                    result.Y = location.Y;
                 }
             }
 
-            return b;
+            return result;
         }
 
         public override Tool ProcessMouseDown(MouseEventArgs evtArgs)
@@ -122,36 +121,36 @@ namespace CyneRex.ProjectMaker.ProjectEditorModel.Diagram.CustomTools
         /// press time. For example, at 200% magnification a 50-pixel drag moves the origin by 25
         /// units. Each axis is clamped to MaxRectangle separately.
         /// </summary>
-        private PointF ProcessPoint(float a, float b)
+        private PointF ProcessPoint(float dx, float dy)
         {
             // A magnification of zero makes the divisions below produce infinity or NaN.
-            var c = Diagram.View.Magnification / 100f;
-            float g, h;
-            if (downOrigin.X - (a / c) < MaxRectangle.Left)
+            var scale = Diagram.View.Magnification / 100f;
+            float x, y;
+            if (downOrigin.X - (dx / scale) < MaxRectangle.Left)
             {
-                g = MaxRectangle.Left;
+                x = MaxRectangle.Left;
             }
-            else if (downOrigin.X - (a / c) > MaxRectangle.Right)
+            else if (downOrigin.X - (dx / scale) > MaxRectangle.Right)
             {
-                g = MaxRectangle.Right;
-            }
-            else
-            {
-                g = downOrigin.X - (a / c);
-            }
-            if (downOrigin.Y - (b / c) < MaxRectangle.Top)
-            {
-                h = MaxRectangle.Top;
-            }
-            else if (downOrigin.Y - (b / c) > MaxRectangle.Bottom)
-            {
-                h = MaxRectangle.Bottom;
+                x = MaxRectangle.Right;
             }
             else
             {
-                h = downOrigin.Y - (b / c);
+                x = downOrigin.X - (dx / scale);
             }
-            return new PointF(g, h);
+            if (downOrigin.Y - (dy / scale) < MaxRectangle.Top)
+            {
+                y = MaxRectangle.Top;
+            }
+            else if (downOrigin.Y - (dy / scale) > MaxRectangle.Bottom)
+            {
+                y = MaxRectangle.Bottom;
+            }
+            else
+            {
+                y = downOrigin.Y - (dy / scale);
+            }
+            return new PointF(x, y);
         }
     }
 }

@@ -27,11 +27,11 @@ namespace CyneRex.ProjectMaker.ProjectEditorModel.Diagram.CustomTools
 			{
 				PointF virtualCurrent = diagramCurrentPoint;
 				float scale = Diagram.Magnification / 100f;
-				Rectangle q = Diagram.View.ClientRectangle;
+				Rectangle client = Diagram.View.ClientRectangle;
 				var bounds = Diagram.Model.Bounds;
 				// A window one client size wide and tall, centred on the press point shifted by
 				// the scaled starting origin.
-				float virtualLeft = diagramStartPoint.X + cachedOrigin.X * scale - q.Width / 2, virtualRight = diagramStartPoint.X + cachedOrigin.X * scale + q.Width / 2, virtualTop = diagramStartPoint.Y + cachedOrigin.Y * scale - q.Height / 2, virtualBottom = diagramStartPoint.Y + cachedOrigin.Y * scale + q.Height / 2;
+				float virtualLeft = diagramStartPoint.X + cachedOrigin.X * scale - client.Width / 2, virtualRight = diagramStartPoint.X + cachedOrigin.X * scale + client.Width / 2, virtualTop = diagramStartPoint.Y + cachedOrigin.Y * scale - client.Height / 2, virtualBottom = diagramStartPoint.Y + cachedOrigin.Y * scale + client.Height / 2;
 				if (virtualLeft < virtualRight)
 				{
 					if (virtualCurrent.X < virtualLeft)
