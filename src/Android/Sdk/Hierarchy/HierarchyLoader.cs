@@ -62,8 +62,8 @@ namespace Android.Sdk.Hierarchy
                 }
                 Stack<ElementHierarchy> splitViewParentsStack = new Stack<ElementHierarchy>();
                 ElementHierarchy element = null;
-                // previousDepth holds the previous line's indentation; int.MaxValue keeps the first line
-                // from pushing a parent.
+                // previousDepth holds the previous line's indentation; int.MaxValue keeps the first
+                // line from pushing a parent.
                 int previousDepth = int.MaxValue;
                 Dictionary<string, string> webViewPaths = readWebSocket ? GetUiPath(dev.WebViewLocalPort) : null;
                 int id = 1;
